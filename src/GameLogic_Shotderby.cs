@@ -638,23 +638,23 @@ public class GameLogic_Shotderby : MonoBehaviour {
 
 	#region Packet send and get
 	public void SendPacket_Shoot( Vector3 goalPos, Vector3 shootPos, bool isFever, bool isSpecial ) {
-		PacketBase packet = NetworkPacekt_Shotderby.CreatePacket_Shoot( goalPos, shootPos, isFever, comboCount, isSpecial );
+		NetworkPacket_Base packet = NetworkPacekt_Shotderby.CreatePacket_Shoot( goalPos, shootPos, isFever, comboCount, isSpecial );
 		networkHandler.SendPacket( packet, false );
 	}
 	
 	public void SendPacket_Move( int moveIndex ) {
-		PacketBase packet = NetworkPacekt_Shotderby.CreatePacket_Move( moveIndex );
+		NetworkPacket_Base packet = NetworkPacekt_Shotderby.CreatePacket_Move( moveIndex );
 		networkHandler.SendPacket( packet, false );
 	}
 	
 	public void SendPacket_ChangeState( PlayerState_ShotDerby wantedState ) {
-		PacketBase packet = NetworkPacekt_Shotderby.CreatePacket_ChangeState( wantedState );
+		NetworkPacket_Base packet = NetworkPacekt_Shotderby.CreatePacket_ChangeState( wantedState );
 		networkHandler.SendPacket( packet, false );
 	}
 	
 	public void SendPacket_SimpleAction( SimpleAction actionType ) {
 		Debug.Log( "SendPacket_SimpleAction : " + actionType.ToString() );
-		PacketBase packet = NetworkPacekt_Shotderby.CreatePacket_SimpleAction( actionType );
+		NetworkPacket_Base packet = NetworkPacekt_Shotderby.CreatePacket_SimpleAction( actionType );
 		networkHandler.SendPacket( packet, true );
 	}
 	#endregion

@@ -3,7 +3,7 @@ using System;
 
 public class NetworkPacekt_Shotderby
 {
-	public static NetworkPacket_Base CreatePacket_Base( NetworkPacektType packetType, object dataObject )
+	public static NetworkPacket_Base CreatePacket_Base( NetworkPacektType packetType, object dataObject = null )
 	{
 		var packetBase = new NetworkPacket_Base();
 		packetBase.packetType = packetType;

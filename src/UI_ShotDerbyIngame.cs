@@ -770,9 +770,7 @@ public class UI_ShotDerbyIngame : MonoBehaviour
 			sprite_MultiResult.spriteName = "text_draw";
 		sprite_MultiResult.MakePixelPerfect();
 		
-		// The score label shows points after the match, curPoint plus winPoint, and does not use
-		// the score parameter.
-		label_YourScore2.text = (curPoint + winPoint).ToString("n0");
+		label_YourScore2.text = score.ToString("n0");
 		label_YourCoin2.text = "+" + coin.ToString("n0");
 		
 		label_CurrentPoint.text = curPoint.ToString("n0");
