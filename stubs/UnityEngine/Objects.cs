@@ -22,23 +22,23 @@ namespace UnityEngine
 		string objName = "";
 		internal bool destroyed;
 
-		public virtual string name { get { return objName; } set { objName = value; } }
-		public int GetInstanceID() { return id; }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-		public override int GetHashCode() { return id; }
-		public override bool Equals(object o) { return o is Object ? this == (Object)o : o == null && destroyed; }
+		public virtual string name { get => objName; set => objName = value; }
+		public int GetInstanceID() => id;
+		public override string ToString() => name + " (" + GetType().FullName + ")";
+		public override int GetHashCode() => id;
+		public override bool Equals(object o) => o is Object ? this == (Object)o : o == null && destroyed;
 
-		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
 		public static bool operator ==(Object a, Object b)
 		{
 			bool an = IsNull(a), bn = IsNull(b);
 			return an || bn ? an && bn : ReferenceEquals(a, b);
 		}
-		public static bool operator !=(Object a, Object b) { return !(a == b); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
+		public static bool operator !=(Object a, Object b) => !(a == b);
+		public static implicit operator bool(Object o) => !IsNull(o);
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, false, default(Vector3), default(Quaternion)); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Cloner.Clone(original, true, position, rotation); }
+		public static Object Instantiate(Object original) => Cloner.Clone(original, false, default(Vector3), default(Quaternion));
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, true, position, rotation);
 		internal virtual Object CloneAsset()
 		{
 			Object o = (Object)MemberwiseClone();
@@ -47,19 +47,19 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
+		public static void Destroy(Object obj) => Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t)
 		{
 			if (!IsNull(obj))
 				Host.destroys.Add(new KeyValuePair<Object, double>(obj, Time.timeD + t));
 		}
-		public static void DestroyImmediate(Object obj) { Life.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { Life.DestroyNow(obj); }
+		public static void DestroyImmediate(Object obj) => Life.DestroyNow(obj);
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Life.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject g = target as GameObject ?? (target is Component ? ((Component)target).go : null);
 			if (g != null)
-				g.keep = true;
+				g.transform.root.gameObject.keep = true;
 		}
 
 		public static Object FindObjectOfType(Type type) { Object[] a = FindObjectsOfType(type); return a.Length > 0 ? a[0] : null; }
@@ -104,12 +104,12 @@ namespace UnityEngine
 				AddComponent(t);
 		}
 
-		public Transform transform { get { return tr; } }
-		public GameObject gameObject { get { return this; } }
-		public bool activeSelf { get { return act; } }
-		public bool activeInHierarchy { get { return act && !destroyed && (tr.parentT == null || tr.parentT.go.activeInHierarchy); } }
-		internal bool live { get { return !prefab && !destroyed; } }
-		public bool CompareTag(string t) { return tag == t; }
+		public Transform transform => tr;
+		public GameObject gameObject => this;
+		public bool activeSelf => act;
+		public bool activeInHierarchy => act && !destroyed && (tr.parentT == null || tr.parentT.go.activeInHierarchy);
+		internal bool live => !prefab && !destroyed;
+		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value)
 		{
@@ -150,14 +150,11 @@ namespace UnityEngine
 					return c;
 			return null;
 		}
-		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
+		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public T[] GetComponents<T>() { List<T> r = new List<T>(); Collect(r, false, true, false); return r.ToArray(); }
-		public Component[] GetComponents(Type t) { return GetComponents<Component>().FindAll(t); }
 		public T GetComponentInChildren<T>() { T[] a = GetComponentsInChildren<T>(false); return a.Length > 0 ? a[0] : default(T); }
-		public Component GetComponentInChildren(Type t) { return GetComponentsInChildren<Component>(false).FindAll(t).Find0(); }
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { List<T> r = new List<T>(); Collect(r, true, true, includeInactive); return r.ToArray(); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return GetComponentsInChildren<Component>(includeInactive).FindAll(t); }
 		public T GetComponentInParent<T>()
 		{
 			for (Transform p = tr; p != null; p = p.parentT)
@@ -182,15 +179,15 @@ namespace UnityEngine
 					ch.go.Collect(r, true, false, inactive);
 		}
 
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
+		public Rigidbody rigidbody => GetComponent<Rigidbody>();
+		public Camera camera => GetComponent<Camera>();
+		public Collider collider => GetComponent<Collider>();
+		public Renderer renderer => GetComponent<Renderer>();
+		public AudioSource audio => GetComponent<AudioSource>();
+		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
+		public GUIText guiText => GetComponent<GUIText>();
 
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			if (!live || !activeInHierarchy)
@@ -202,17 +199,6 @@ namespace UnityEngine
 					if (m != null)
 						Life.Call((MonoBehaviour)c, m, value);
 				}
-		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			SendMessage(methodName, value, options);
-			foreach (Transform ch in tr.children.ToArray())
-				ch.go.BroadcastMessage(methodName, value, options);
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			for (Transform p = tr; p != null; p = p.parentT)
-				p.go.SendMessage(methodName, value, options);
 		}
 
 		public static GameObject Find(string name)
@@ -234,14 +220,7 @@ namespace UnityEngine
 			return null;
 		}
 		public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.LiveObjects().FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
-	}
-
-	static class ArrayExt
-	{
-		public static Component[] FindAll(this Component[] a, Type t) { return Array.FindAll(a, c => t.IsInstanceOfType(c)); }
-		public static Component Find0(this Component[] a) { return a.Length > 0 ? a[0] : null; }
+		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.LiveObjects().FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}
 
 	public class Component : Object
@@ -249,32 +228,27 @@ namespace UnityEngine
 		internal GameObject go;
 		internal bool awoken, isOn, pending, started;
 
-		public GameObject gameObject { get { return go; } }
-		public Transform transform { get { return go.transform; } }
-		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) { return go.tag == t; }
-		public Component GetComponent(Type t) { return go.GetComponent(t); }
-		public T GetComponent<T>() { return go.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public Component[] GetComponents(Type t) { return go.GetComponents(t); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type t) { return go.GetComponentInChildren(t); }
-		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) { return go.GetComponentsInChildren(t, includeInactive); }
-		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, null, options); }
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.BroadcastMessage(methodName, value, options); }
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { go.SendMessageUpwards(methodName, value, options); }
-		public Rigidbody rigidbody { get { return go.rigidbody; } }
-		public Camera camera { get { return go.camera; } }
-		public Collider collider { get { return go.collider; } }
-		public Renderer renderer { get { return go.renderer; } }
-		public AudioSource audio { get { return go.audio; } }
-		public ParticleSystem particleSystem { get { return go.particleSystem; } }
-		public GUIText guiText { get { return go.guiText; } }
+		public GameObject gameObject => go;
+		public Transform transform => go.transform;
+		public override string name { get => go.name; set => go.name = value; }
+		public string tag { get => go.tag; set => go.tag = value; }
+		public bool CompareTag(string t) => go.tag == t;
+		public Component GetComponent(Type t) => go.GetComponent(t);
+		public T GetComponent<T>() => go.GetComponent<T>();
+		public T[] GetComponents<T>() => go.GetComponents<T>();
+		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
+		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
+		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
+		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
+		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
+		public Rigidbody rigidbody => go.rigidbody;
+		public Camera camera => go.camera;
+		public Collider collider => go.collider;
+		public Renderer renderer => go.renderer;
+		public AudioSource audio => go.audio;
+		public ParticleSystem particleSystem => go.particleSystem;
+		public GUIText guiText => go.guiText;
 	}
 
 	public class Behaviour : Component
@@ -302,14 +276,14 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled { get { return isOn && !destroyed; } }
+		public bool isActiveAndEnabled => isOn && !destroyed;
 	}
 
 	public class YieldInstruction { }
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+		public WaitForSeconds(float seconds) => this.seconds = seconds;
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class WaitForFixedUpdate : YieldInstruction { }
@@ -355,7 +329,12 @@ namespace UnityEngine
 				{
 					stack.Pop();
 					if (stack.Count == 0)
+					{
 						done = true;
+						foreach (Coroutine w in Host.coroutines.ToArray())
+							if (w.waitFor == this && !w.done)
+								w.Advance();
+					}
 					continue;
 				}
 				object y = e.Current;
@@ -390,11 +369,10 @@ namespace UnityEngine
 
 	public class MonoBehaviour : Behaviour
 	{
-		public static void print(object message) { Debug.Log(message); }
+		public static void print(object message) => Debug.Log(message);
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return StartCo(routine, null); }
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCo(routine, null); }
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) => StartCo(routine, null);
+		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			MethodInfo m = Life.Find(GetType(), methodName, true);
@@ -430,10 +408,10 @@ namespace UnityEngine
 			co.Advance();
 			return co;
 		}
-		public void StopCoroutine(string methodName) { Stop(co => co.name == methodName); }
-		public void StopCoroutine(IEnumerator routine) { Stop(co => co.root == routine); }
-		public void StopCoroutine(Coroutine routine) { Stop(co => co == routine); }
-		public void StopAllCoroutines() { Stop(co => true); }
+		public void StopCoroutine(string methodName) => Stop(co => co.name == methodName);
+		public void StopCoroutine(IEnumerator routine) => Stop(co => co.root == routine);
+		public void StopCoroutine(Coroutine routine) => Stop(co => co == routine);
+		public void StopAllCoroutines() => Stop(co => true);
 		void Stop(Predicate<Coroutine> which)
 		{
 			foreach (Coroutine co in Host.coroutines)
@@ -443,15 +421,15 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) { Host.invokes.Add(new Invocation { owner = this, name = methodName, at = Time.timeD + time }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.invokes.Add(new Invocation { owner = this, name = methodName, at = Time.timeD + time, repeat = Math.Max(repeatRate, 1e-4f) }); }
-		public void CancelInvoke() { CancelInvoke(null); }
+		public void CancelInvoke() => CancelInvoke(null);
 		public void CancelInvoke(string methodName)
 		{
 			foreach (Invocation i in Host.invokes)
 				if (i.owner == (object)this && (methodName == null || i.name == methodName))
 					i.cancelled = true;
 		}
-		public bool IsInvoking() { return IsInvoking(null); }
-		public bool IsInvoking(string methodName) { return Host.invokes.Exists(i => !i.cancelled && i.owner == (object)this && (methodName == null || i.name == methodName)); }
+		public bool IsInvoking() => IsInvoking(null);
+		public bool IsInvoking(string methodName) => Host.invokes.Exists(i => !i.cancelled && i.owner == (object)this && (methodName == null || i.name == methodName));
 	}
 
 	public class Transform : Component, IEnumerable
@@ -461,8 +439,8 @@ namespace UnityEngine
 		internal Transform parentT;
 		internal List<Transform> children = new List<Transform>();
 
-		public Transform parent { get { return parentT; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) { SetParent(p, true); }
+		public Transform parent { get => parentT; set => SetParent(value, true); }
+		public void SetParent(Transform p) => SetParent(p, true);
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == null)
@@ -492,11 +470,11 @@ namespace UnityEngine
 			}
 			Life.HierarchyChanged(go, was);
 		}
-		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
+		static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
-		public Vector3 localPosition { get { return lp; } set { lp = value; } }
-		public Quaternion localRotation { get { return lr; } set { lr = value; } }
-		public Vector3 localScale { get { return ls; } set { ls = value; } }
+		public Vector3 localPosition { get => lp; set => lp = value; }
+		public Quaternion localRotation { get => lr; set => lr = value; }
+		public Vector3 localScale { get => ls; set => ls = value; }
 		public Vector3 position
 		{
 			get { return parentT == null ? lp : parentT.TransformPoint(lp); }
@@ -507,34 +485,30 @@ namespace UnityEngine
 			get { return parentT == null ? lr : parentT.rotation * lr; }
 			set { lr = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value; }
 		}
-		public Vector3 lossyScale { get { return parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-		public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+		public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
+		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+		public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
+		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 q = lp + lr * Vector3.Scale(ls, p);
 			return parentT == null ? q : parentT.TransformPoint(q);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 q = parentT == null ? p : parentT.InverseTransformPoint(p);
 			Vector3 d = Quaternion.Inverse(lr) * (q - lp);
 			return new Vector3(Div(d.x, ls.x), Div(d.y, ls.y), Div(d.z, ls.z));
 		}
-		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 TransformDirection(float x, float y, float z) { return rotation * new Vector3(x, y, z); }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 InverseTransformDirection(float x, float y, float z) { return InverseTransformDirection(new Vector3(x, y, z)); }
+		public Vector3 TransformDirection(Vector3 d) => rotation * d;
+		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self) { Turn(Quaternion.Euler(eulerAngles), relativeTo); }
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Turn(Quaternion.Euler(x, y, z), relativeTo); }
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { Turn(Quaternion.AngleAxis(angle, axis), relativeTo); }
+		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(eulerAngles), relativeTo);
+		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(x, y, z), relativeTo);
+		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
 		void Turn(Quaternion q, Space s)
 		{
 			if (s == Space.Self)
@@ -542,17 +516,11 @@ namespace UnityEngine
 			else
 				rotation = q * rotation;
 		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-		public void Translate(Vector3 v, Space relativeTo = Space.Self) { position += relativeTo == Space.Self ? TransformDirection(v) : v; }
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
-		public void LookAt(Vector3 point) { LookAt(point, Vector3.up); }
+		public void Translate(Vector3 v, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? TransformDirection(v) : v;
+		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
+		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
+		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
+		public void LookAt(Vector3 point) => LookAt(point, Vector3.up);
 		public void LookAt(Vector3 point, Vector3 worldUp)
 		{
 			Vector3 d = point - position;
@@ -560,14 +528,10 @@ namespace UnityEngine
 				rotation = Quaternion.LookRotation(d, worldUp);
 		}
 
-		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
+		public int childCount => children.Count;
+		public Transform GetChild(int index) => children[index];
 		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
-		public void DetachChildren() { foreach (Transform c in children.ToArray()) c.parent = null; }
-		public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
-		public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
-		public void SetAsFirstSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(0, this); } }
 		public Transform Find(string name)
 		{
 			int slash = name.IndexOf('/');
@@ -581,19 +545,18 @@ namespace UnityEngine
 				}
 			return null;
 		}
-		public Transform FindChild(string name) { return Find(name); }
-		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
+		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 
 	/// <summary>Engine-side life cycle: messages, activation, destruction.</summary>
 	internal static class Life
 	{
-		static readonly Dictionary<string, MethodInfo> cache = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, bool), MethodInfo> cache = new Dictionary<(Type, string, bool), MethodInfo>();
 
 		/// <summary>The instance method of that name on the type or a base (public or not): without parameters, or (withArg) preferably one parameter.</summary>
 		internal static MethodInfo Find(Type type, string name, bool withArg)
 		{
-			string key = type.AssemblyQualifiedName + "|" + name + "|" + withArg;
+			(Type, string, bool) key = (type, name, withArg);
 			MethodInfo found;
 			if (cache.TryGetValue(key, out found))
 				return found;
@@ -871,7 +834,7 @@ namespace UnityEngine
 		{
 			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if (f.IsNotSerialized)
+				if (f.IsDefined(typeof(NonSerializedAttribute), false))
 					continue;
 				object v = Dup(f.GetValue(o), map);
 				if (v != Skip)
@@ -925,7 +888,7 @@ namespace UnityEngine
 			}
 			if (v is Delegate || t.Namespace != null && t.Namespace.StartsWith("System"))
 				return Skip;
-			if (!t.IsSerializable)
+			if (!t.IsDefined(typeof(SerializableAttribute), false))
 				return v;
 			object no = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
 			map[v] = no;
