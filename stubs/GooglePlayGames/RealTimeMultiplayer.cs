@@ -58,7 +58,8 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			public volatile bool closed;
 			public TcpListener server;
 			public TcpClient client;
-			public NetworkStream stream;
+			public volatile NetworkStream stream;
+			public Timer timer;
 
 			public void Close()
 			{
@@ -99,8 +100,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			TcpListener server = new TcpListener(IPAddress.Loopback, port);
 			try
 			{
-				// Lets a later room listen again while old connections on the port wind down.
-				server.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
 				server.Start(1);
 				room.server = server;
 				room.isHost = true;
@@ -114,7 +113,7 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			catch (Exception e)
 			{
 				server.Server.Close();
-				Failed(room, e.Message);
+				Post(room, () => Failed(room, e.Message));
 				return;
 			}
 			room.otherId = room.isHost ? GuestId : HostId;
@@ -150,11 +149,6 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			Send(room, reliable ? Reliable : Unreliable, data);
 		}
 
-		public void SendMessageToAll(bool reliable, byte[] data)
-		{
-			SendMessage(reliable, mRoom != null ? mRoom.otherId : null, data);
-		}
-
 		// Closes the room; our listener gets OnLeftRoom, the other side OnPeersDisconnected and OnLeftRoom.
 		public void LeaveRoom()
 		{
@@ -170,11 +164,26 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 				return;
 			}
 			room.connected = false;
-			if (room.stream != null)
+			NetworkStream stream = room.stream;
+			if (stream == null)
 			{
-				Send(room, Bye, new byte[0]);
+				room.Close();
 			}
-			room.Close();
+			else
+			{
+				// Bye, then the end of our side; the reading thread closes once the other side has
+				// closed too, so nothing it sent before is cut off. A timer closes it at the latest.
+				room.closed = true;
+				Send(room, Bye, new byte[0]);
+				try
+				{
+					room.client.Client.Shutdown(SocketShutdown.Send);
+				}
+				catch (Exception)
+				{
+				}
+				room.timer = new Timer(x => room.Close(), null, 3000, Timeout.Infinite);
+			}
 			Host.Print("Play Games: left the room");
 			if (tell)
 			{
@@ -231,13 +240,21 @@ namespace GooglePlayGames.BasicApi.Multiplayer
 			}
 			catch (Exception e)
 			{
-				if (!joined)
+				if (!joined && !room.closed)
 				{
 					Post(room, () => Failed(room, e.Message));
 					return;
 				}
 			}
-			Post(room, () => PeerLeft(room));
+			// Left by us: the other side has closed too, so the socket can go. Otherwise it left.
+			if (room.closed)
+			{
+				room.Close();
+			}
+			else
+			{
+				Post(room, () => PeerLeft(room));
+			}
 		}
 
 		void Connected(Room room, string hostName, string guestName)

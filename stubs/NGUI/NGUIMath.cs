@@ -21,37 +21,32 @@ public static class NGUIMath
 	}
 }
 
-// A hidden object, kept across level loads, measures each frame's real time.
-public class RealTime : MonoBehaviour
+public static class RealTime
 {
-	static RealTime mInst;
-	float mLast = -1f;
-	float mDelta;
+	static int mFrame = -1;
+	static float mLast, mDelta;
 
 	public static float time
 	{
 		get { return Time.realtimeSinceStartup; }
 	}
 
+	// The real (unscaled) time of this frame: the step of realtimeSinceStartup since the frame last
+	// seen, shared among the frames between, and capped against stalls.
 	public static float deltaTime
 	{
 		get
 		{
-			if (mInst == null)
+			int frame = Time.frameCount;
+			float now = Time.realtimeSinceStartup;
+			if (frame != mFrame)
 			{
-				GameObject go = new GameObject("_RealTime");
-				DontDestroyOnLoad(go);
-				mInst = go.AddComponent<RealTime>();
+				mDelta = mFrame < 0 || frame < mFrame || now < mLast ? 0f : Mathf.Clamp((now - mLast) / (frame - mFrame), 0f, 0.25f);
+				mFrame = frame;
+				mLast = now;
 			}
-			return mInst.mDelta;
+			return mDelta;
 		}
-	}
-
-	protected void Update()
-	{
-		float now = Time.realtimeSinceStartup;
-		mDelta = mLast < 0f ? 0f : Mathf.Clamp(now - mLast, 0f, 0.25f);
-		mLast = now;
 	}
 }
 

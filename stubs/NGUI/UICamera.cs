@@ -38,12 +38,8 @@ public class UICamera : MonoBehaviour
 			{
 				continue;
 			}
-			float sx = 1f, sy = 1f;
-			for (Transform t = go.transform; t != null; t = t.parent)
-			{
-				sx *= t.localScale.x;
-				sy *= t.localScale.y;
-			}
+			Vector3 scale = go.transform.lossyScale;
+			float sx = scale.x, sy = scale.y;
 			Vector3 p = go.transform.position;
 			float cx = p.x + box.center.x * sx;
 			float cy = p.y + box.center.y * sy;
