@@ -16,7 +16,7 @@ public static class TestGame
 	/// </summary>
 	public static void Start(string player = null, bool keepPrefs = false)
 	{
-		string prefs = Path.Combine(Path.GetTempPath(), "game_tests_prefs.txt");
+		string prefs = Path.Combine(Path.GetTempPath(), "game_tests_prefs_" + Environment.ProcessId + ".txt");
 		if(keepPrefs == false && File.Exists(prefs))
 			File.Delete(prefs);
 		Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", prefs);
