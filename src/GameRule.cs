@@ -11,22 +11,28 @@ public class GameRule : MonoBehaviour
 
 	Team offenseTeam = null;
 	float offenseTime = 0f;
-	float lastCheckTime = -1f;
+	int fixedStep = 0;
+	int lastCheckStep = -1;
 	bool isTimeOver = false;
 
+	void FixedUpdate()
+	{
+		++fixedStep;
+	}
+
 	/// <summary>
-	/// Counts the attacking team's time; a new possession (another team, or a step without attack
-	/// in between) starts the clock again.
+	/// Counts the attacking team's time; a new possession (another team, or a physics step without
+	/// attack in between) starts the clock again.
 	/// </summary>
 	public void GameRule_OffenseSecond(Team team)
 	{
-		if(team != offenseTeam || Time.time - lastCheckTime > 0.1f)
+		if(team != offenseTeam || lastCheckStep < fixedStep - 1)
 		{
 			offenseTeam = team;
 			offenseTime = 0f;
 			isTimeOver = false;
 		}
-		lastCheckTime = Time.time;
+		lastCheckStep = fixedStep;
 
 		offenseTime += Time.fixedDeltaTime;
 		if(isTimeOver == false && offenseTime >= offenseTimeLimit)
@@ -38,15 +44,17 @@ public class GameRule : MonoBehaviour
 
 	/// <summary>
 	/// A ball owner farther from the enemy goal than the half-court line loses the ball to the
-	/// other team's player nearest the ball.
+	/// other team's player nearest the ball. The owner's distance is taken along the court, from
+	/// the enemy goal towards our goal, so its height and its side do not count.
 	/// </summary>
 	public void GameRule_HalfCourtViolation(Team team)
 	{
 		if(team.ballOwner == null)
 			return;
 
-		float halfCourt = Vector3.Distance(team.ourGoal.position, team.enemyGoal.position) * 0.5f;
-		if(Vector3.Distance(team.ballOwner.transform.position, team.enemyGoal.position) <= halfCourt)
+		Vector3 court = team.ourGoal.position - team.enemyGoal.position;
+		float ownerDis = Vector3.Dot(team.ballOwner.transform.position - team.enemyGoal.position, court.normalized);
+		if(ownerDis <= court.magnitude * 0.5f)
 			return;
 
 		team.LostBall();

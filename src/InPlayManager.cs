@@ -40,15 +40,18 @@ public class InPlayManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Lines the user team's players up side by side in front of the team view of the camera.
+	/// Lines the user team's players up side by side in front of the team view of the camera,
+	/// standing upright and facing it.
 	/// </summary>
 	public void Tutorial_SetPlayerPosition()
 	{
+		Vector3 toCamera = gameViewCamera.tutorialPos - gameViewCamera.tutorialLookAt;
+		toCamera.y = 0f;
 		PlayerInfo[] players = userTeam.player;
 		for(int i=0; i<players.Length; ++i)
 		{
 			players[i].transform.position = gameViewCamera.tutorialLookAt + Vector3.right * ((i - (players.Length - 1) * 0.5f) * 1.5f);
-			players[i].transform.forward = gameViewCamera.tutorialPos - gameViewCamera.tutorialLookAt;
+			players[i].transform.forward = toCamera;
 		}
 	}
 

@@ -33,7 +33,7 @@ public class PlayerInfo : MonoBehaviour
 	{
 		Vector3 pos = transform.position;
 
-		nearestTeamMate = Get_Nearest(team.player, out float mateDis);
+		nearestTeamMate = Get_Nearest(team.player, out _);
 		Get_Nearest(team.enemyTeam.player, out openDegree);
 		offensiveDegree = Mathf.Max(0f, 10f - Vector3.Distance(team.enemyGoal.position, pos));
 		locationDegree = Vector3.Distance(team.ourGoal.position, pos);
@@ -82,18 +82,16 @@ public class BoosterEffect : MonoBehaviour
 /// </summary>
 public class AISystem : MonoBehaviour
 {
-	[System.Serializable]
 	public class AIStateInfo
 	{
-		public AIState state;
 		public string name;
 	}
 
-	public AIStateInfo currentState = new AIStateInfo { state = AIState.AISTATE_QUATERSTART, name = AIState.AISTATE_QUATERSTART.ToString() };
+	public AIStateInfo currentState = new AIStateInfo { name = AIState.AISTATE_QUATERSTART.ToString() };
 
 	public void ChangeAIState_ToWanted(AIState wantedState)
 	{
-		currentState = new AIStateInfo { state = wantedState, name = wantedState.ToString() };
+		currentState = new AIStateInfo { name = wantedState.ToString() };
 	}
 }
 
