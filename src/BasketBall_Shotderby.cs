@@ -24,6 +24,7 @@ public class BasketBall_Shotderby : MonoBehaviour
 	bool isShoot = false;
 	bool touchBoard = false;
 	Vector3 prevPos;
+	Vector3 shootPos;
 
 	public void Set_Special()
 	{
@@ -36,6 +37,7 @@ public class BasketBall_Shotderby : MonoBehaviour
 		rigidbody.isKinematic = false;
 		rigidbody.velocity = velocity;
 		prevPos = transform.position;
+		shootPos = player.transform.position;
 		touchBoard = false;
 		isShoot = true;
 	}
@@ -111,7 +113,12 @@ public class BasketBall_Shotderby : MonoBehaviour
 		}
 		else if( isGoal )
 		{
+			// the shot scores from where it was shot: the opponent's move is sent when its ball comes
+			// down on its own side, so here it may already be running to its next spot
+			Vector3 playerPos = player.transform.position;
+			player.transform.position = shootPos;
 			GameLogic_Shotderby.instance.GoalSuccess( player, goalType, isFever, isSpecial );
+			player.transform.position = playerPos;
 			if( player.isMe && isFever == false )
 				player.ChangeToMove( GameLogic_Shotderby.instance.Get_RandomShootPositionIndex( player.curPosIndex ) );
 		}
