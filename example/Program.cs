@@ -37,7 +37,7 @@ static class Program
 		reader.Start();
 
 		lastFrame = clock.Elapsed.TotalSeconds;
-		while(Host.QuitRequested == false)
+		while(true)
 		{
 			string line;
 			if(lines.TryTake(out line))
@@ -63,7 +63,7 @@ static class Program
 		{
 			passed += Frame();
 		}
-		while(passed < seconds - FrameTime * 0.5 && Host.QuitRequested == false);
+		while(passed < seconds - FrameTime * 0.5);
 	}
 
 	/// <summary>

@@ -134,7 +134,6 @@ public static class Scenes
 		cam = Add<Camera>(camGo);
 		cam.orthographic = true;
 		cam.orthographicSize = Screen.height * 0.5f;
-		cam.depth = 1f;
 		Add<UICamera>(camGo);
 		return root;
 	}

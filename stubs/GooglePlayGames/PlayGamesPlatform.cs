@@ -90,23 +90,9 @@ namespace GooglePlayGames
 			return mUser != null;
 		}
 
-		public void SignOut()
-		{
-			if (mUser != null)
-			{
-				mUser = null;
-				Host.Print("Play Games: signed out");
-			}
-		}
-
 		public string UserName
 		{
 			get { return mUser ?? ""; }
-		}
-
-		public string GetUserDisplayName()
-		{
-			return UserName;
 		}
 
 		static void Answer(Action<bool> callback, bool ok)

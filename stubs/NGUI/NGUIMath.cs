@@ -10,11 +10,6 @@ public static class NGUIMath
 		return deltaTime > 0f ? 1f - (float)Math.Exp(-strength * deltaTime) : 0f;
 	}
 
-	public static float SpringLerp(float from, float to, float strength, float deltaTime)
-	{
-		return from + (to - from) * SpringLerp(strength, deltaTime);
-	}
-
 	public static Vector3 SpringLerp(Vector3 from, Vector3 to, float strength, float deltaTime)
 	{
 		return from + (to - from) * SpringLerp(strength, deltaTime);
@@ -25,11 +20,6 @@ public static class RealTime
 {
 	static int mFrame = -1;
 	static float mLast, mDelta;
-
-	public static float time
-	{
-		get { return Time.realtimeSinceStartup; }
-	}
 
 	// The real (unscaled) time of this frame: the step of realtimeSinceStartup since the frame last
 	// seen, shared among the frames between, and capped against stalls.

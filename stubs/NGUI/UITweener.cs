@@ -32,11 +32,6 @@ public abstract class UITweener : MonoBehaviour
 	int mDir = 1;
 	bool mStarted;
 
-	public float tweenFactor
-	{
-		get { return mFactor; }
-	}
-
 	// Enabling without a play call runs the tween on in its current direction, after the delay.
 	protected void OnEnable()
 	{
@@ -92,7 +87,7 @@ public abstract class UITweener : MonoBehaviour
 		Play(false);
 	}
 
-	public void Play(bool forward)
+	void Play(bool forward)
 	{
 		mDir = forward ? 1 : -1;
 		if (!enabled)
@@ -113,11 +108,6 @@ public abstract class UITweener : MonoBehaviour
 	public void AddOnFinished(EventDelegate.Callback callback)
 	{
 		onFinished.Add(new EventDelegate(callback));
-	}
-
-	public void AddOnFinished(EventDelegate del)
-	{
-		onFinished.Add(del);
 	}
 
 	protected abstract void OnUpdate(float factor);

@@ -38,7 +38,6 @@ public class UILabel : UIWidget
 
 public class UIPanel : MonoBehaviour
 {
-	public float alpha = 1f;
 }
 
 public class UIScrollView : MonoBehaviour

@@ -4,31 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+		public float fieldOfView = 60f, orthographicSize = 5f;
 		public bool orthographic;
 		public float aspect => Screen.width / (float)Screen.height;
-
-		/// <summary>The first enabled camera tagged MainCamera, else the first enabled camera.</summary>
-		public static Camera main
-		{
-			get
-			{
-				Camera first = null;
-				foreach (Camera c in FindObjectsOfType<Camera>())
-				{
-					if (!c.en)
-						continue;
-					if (c.tag == "MainCamera")
-						return c;
-					if (first == null)
-						first = c;
-				}
-				return first;
-			}
-		}
 
 		public Vector3 WorldToViewportPoint(Vector3 p)
 		{
@@ -38,14 +18,7 @@ namespace UnityEngine
 			float t = Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return new Vector3(l.x / (l.z * t * aspect) * 0.5f + 0.5f, l.y / (l.z * t) * 0.5f + 0.5f, l.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 v)
-		{
-			float h = orthographic ? orthographicSize : v.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-			Vector3 l = new Vector3((v.x - 0.5f) * 2f * h * aspect, (v.y - 0.5f) * 2f * h, v.z);
-			return transform.position + transform.rotation * l;
-		}
 		public Vector3 WorldToScreenPoint(Vector3 p) => ViewportToScreenPoint(WorldToViewportPoint(p));
-		public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(ScreenToViewportPoint(p));
 		public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
 		public Vector3 ViewportToScreenPoint(Vector3 p) => new Vector3(p.x * Screen.width, p.y * Screen.height, p.z);
 	}
@@ -68,42 +41,20 @@ namespace UnityEngine
 	{
 		bool on = true;
 		public bool enabled { get => on; set => on = value; }
-		public bool isTrigger;
 	}
 	public class BoxCollider : Collider
 	{
 		public Vector3 center, size = Vector3.one;
 	}
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-	}
 
 	public class Renderer : Component
 	{
 		bool on = true;
-		Material shared;
-		[NonSerialized]
-		bool own;
+		Material own;
 		public bool enabled { get => on; set => on = value; }
-		public Material sharedMaterial { get => shared; set { shared = value; own = false; } }
-		/// <summary>As Unity: the first use makes this renderer's own copy of the shared material.</summary>
-		public Material material
-		{
-			get
-			{
-				if (!own)
-				{
-					shared = shared == null ? new Material() : new Material(shared);
-					own = true;
-				}
-				return shared;
-			}
-			set { shared = value; own = true; }
-		}
+		/// <summary>This renderer's own material, made on first use.</summary>
+		public Material material { get { if (own == null) own = new Material(); return own; } }
 	}
-	public class MeshRenderer : Renderer { }
 	public class SkinnedMeshRenderer : Renderer { }
 
 	public class Texture : Object
@@ -118,78 +69,44 @@ namespace UnityEngine
 			this.height = height;
 		}
 	}
-	public class Font : Object { }
 
 	public class Material : Object
 	{
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		public Color color = Color.white;
-		public Material() { }
-		public Material(Material source)
-		{
-			name = source.name + " (Instance)";
-			color = source.color;
-			textures = new Dictionary<string, Texture>(source.textures);
-		}
-		internal override Object CloneAsset() => new Material(this) { name = name + "(Clone)" };
-		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public void SetTexture(string name, Texture value) => textures[name] = value;
-		public Texture GetTexture(string name) { Texture v; return textures.TryGetValue(name, out v) ? v : null; }
 	}
 
 	public class ParticleSystem : Component
 	{
-		bool playing;
-		public bool isPlaying => playing;
-		public void Play(bool withChildren = true) => Each(withChildren, p => p.playing = true);
-		public void Stop(bool withChildren = true) => Each(withChildren, p => p.playing = false);
-		public void Clear(bool withChildren = true) { }
-		void Each(bool withChildren, Action<ParticleSystem> a)
-		{
-			if (withChildren)
-				foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>(true))
-					a(p);
-			else
-				a(this);
-		}
+		public void Clear() { }
 	}
 
 	public class GUIText : Behaviour
 	{
 		public string text = "";
 		public int fontSize;
-		public Font font;
-		public Color color = Color.white;
 	}
 
 	public class InteractiveCloth : Behaviour { }
 
 	public class AudioClip : Object
 	{
-		public float length = 1f;
-		/// <summary>Stand-in only: the host makes clips by name (length in seconds, used by AudioSource.isPlaying).</summary>
-		public static AudioClip Create(string name, float length = 1f) { return new AudioClip { name = name, length = length }; }
+		/// <summary>Stand-in only: the host makes clips by name.</summary>
+		public static AudioClip Create(string name) { return new AudioClip { name = name }; }
 	}
 
 	public class AudioSource : Behaviour
 	{
 		float vol = 1f;
-		bool playing;
-		double startedAt;
 		public AudioClip clip;
 		public bool mute, loop;
 		public float volume { get => vol; set => vol = Mathf.Clamp01(value); }
-		public bool isPlaying => playing && en && gameObject.activeInHierarchy && clip != null && (loop || Time.realtime - startedAt < clip.length);
 		public void Play()
 		{
-			if (clip == null)
-				return;
-			playing = true;
-			startedAt = Time.realtime;
 			Say(clip, vol);
 		}
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) => Say(clip, vol * volumeScale);
-		public void Stop() => playing = false;
+		public void Stop() { }
 		void Say(AudioClip c, float v)
 		{
 			if (c == null)
@@ -209,16 +126,8 @@ namespace UnityEngine
 
 	public class AnimationEvent
 	{
-		public string functionName = "", stringParameter = "";
-		public float time, floatParameter;
-		public int intParameter;
-		public Object objectReferenceParameter;
-		public AnimationEvent() { }
-		public AnimationEvent(string functionName, float time)
-		{
-			this.functionName = functionName;
-			this.time = time;
-		}
+		public string functionName = "";
+		public float time;
 	}
 
 	public struct AnimationInfo
@@ -229,12 +138,8 @@ namespace UnityEngine
 
 	public struct AnimatorStateInfo
 	{
-		internal int hash;
-		internal float norm, len;
+		internal float norm;
 		public float normalizedTime => norm;
-		public float length => len;
-		public int nameHash => hash;
-		public bool IsName(string name) => hash != 0 && (Animator.StringToHash(name) == hash || Animator.StringToHash("Base." + name) == hash);
 	}
 
 	internal sealed class AnimState
@@ -252,7 +157,6 @@ namespace UnityEngine
 		double t;
 		bool fresh;
 		int plays;
-		public float speed = 1f;
 
 		public static int StringToHash(string name)
 		{
@@ -275,7 +179,6 @@ namespace UnityEngine
 			states.Add(new AnimState { hash = hash, clip = new AnimationClip { name = stateName, length = length, isLooping = loop }, events = sorted });
 		}
 
-		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(Hash(stateName), layer, normalizedTime);
 		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
 			AnimState s = states.Find(x => x.hash == stateNameHash);
@@ -295,19 +198,12 @@ namespace UnityEngine
 			fresh = true;
 			plays++;
 		}
-		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(Hash(stateName), layer, normalizedTime);
 		public void CrossFade(int stateNameHash, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(stateNameHash, layer, normalizedTime);
-		int Hash(string stateName)
-		{
-			int h = StringToHash(stateName);
-			return states.Exists(s => s.hash == h) ? h : StringToHash("Base." + stateName);
-		}
-
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			if (cur == null)
 				return new AnimatorStateInfo();
-			return new AnimatorStateInfo { hash = cur.hash, len = cur.clip.length, norm = (float)(cur.clip.isLooping ? t : Math.Min(t, 1.0)) };
+			return new AnimatorStateInfo { norm = (float)(cur.clip.isLooping ? t : Math.Min(t, 1.0)) };
 		}
 		public AnimationInfo[] GetCurrentAnimationClipState(int layerIndex) => cur == null ? new AnimationInfo[0] : new AnimationInfo[] { new AnimationInfo { clip = cur.clip, weight = 1f } };
 
@@ -318,7 +214,7 @@ namespace UnityEngine
 			AnimState s = cur;
 			int play = plays;
 			double len = s.clip.length, prev = t;
-			double next = len > 0 ? t + dt * speed / len : t + 1;
+			double next = len > 0 ? t + dt / len : t + 1;
 			if (!s.clip.isLooping && next > 1)
 				next = Math.Max(1.0, prev);
 			t = next;
@@ -331,7 +227,7 @@ namespace UnityEngine
 					double at = k + ev.time;
 					if ((at > prev || first && at >= prev) && at <= next)
 					{
-						gameObject.SendMessage(ev.functionName, ev);
+						gameObject.SendMessage(ev.functionName);
 						if (plays != play || destroyed)
 							return;
 					}

@@ -26,9 +26,6 @@ namespace UnityEngine
 		static List<Action> actions = new List<Action>();
 		static double fixedAcc;
 
-		/// <summary>Set by Application.Quit().</summary>
-		public static bool QuitRequested { get; internal set; }
-
 		public static void Print(string text)
 		{
 			lock (printLock)
@@ -59,7 +56,6 @@ namespace UnityEngine
 			lock (actions)
 				actions.Clear();
 			fixedAcc = 0;
-			QuitRequested = false;
 			Time.Reset();
 			Input.Reset();
 			Screen.width = 1280;
@@ -67,7 +63,6 @@ namespace UnityEngine
 			Physics.gravity = new Vector3(0f, -9.81f, 0f);
 			Random.Reset();
 			PlayerPrefs.Reload();
-			Application.loadedLevelName = "";
 		}
 
 		static void Kill(GameObject g)
@@ -139,7 +134,6 @@ namespace UnityEngine
 				foreach (GameObject g in LiveObjects())
 					if (g.transform.parent == null && !g.keep)
 						Life.DestroyNow(g);
-				Application.loadedLevelName = name;
 			}
 			List<Component> saved = pending, made = new List<Component>();
 			pending = made;
@@ -210,7 +204,6 @@ namespace UnityEngine
 			}
 
 			Message("Update");
-			Message("LateUpdate");
 
 			foreach (Coroutine co in coroutines.ToArray())
 			{
@@ -225,17 +218,14 @@ namespace UnityEngine
 			{
 				if (i.cancelled || Time.timeD + 1e-5 < i.at)
 					continue;
-				if (i.repeat > 0)
-					i.at += i.repeat;
-				else
-					i.cancelled = true;
+				i.cancelled = true;
 				if (i.owner.destroyed)
 					continue;
-				System.Reflection.MethodInfo m = Life.Find(i.owner.GetType(), i.name, false);
+				System.Reflection.MethodInfo m = Life.Find(i.owner.GetType(), i.name);
 				if (m == null)
 					Print("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.name + " couldn't be called.");
 				else
-					Life.Call(i.owner, m, null);
+					Life.Call(i.owner, m);
 			}
 			invokes.RemoveAll(i => i.cancelled);
 
@@ -324,7 +314,6 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 		public static float deltaTime => inFixed ? fixedDeltaTime : frameDelta;
 		public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
-		public static float time => (float)timeD;
 		public static float realtimeSinceStartup => (float)realtime;
 
 		internal static void Reset()
@@ -342,11 +331,10 @@ namespace UnityEngine
 	{
 		static readonly object gate = new object();
 		static Vector3 pos;
-		static bool held, nextHeld, pendingDown, pendingUp, down, up;
+		static bool nextHeld, pendingDown, pendingUp, down, up;
 		public static Vector3 mousePosition => pos;
 		public static bool GetMouseButtonDown(int button) => button == 0 && down;
 		public static bool GetMouseButtonUp(int button) => button == 0 && up;
-		public static bool GetMouseButton(int button) => button == 0 && held;
 
 		internal static void Set(float x, float y, bool pressed)
 		{
@@ -368,14 +356,13 @@ namespace UnityEngine
 				down = pendingDown;
 				up = pendingUp;
 				pendingDown = pendingUp = false;
-				held = nextHeld;
 			}
 		}
 
 		internal static void Reset()
 		{
 			pos = Vector3.zero;
-			held = nextHeld = pendingDown = pendingUp = down = up = false;
+			nextHeld = pendingDown = pendingUp = down = up = false;
 		}
 	}
 
@@ -387,34 +374,15 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static string loadedLevelName { get; internal set; } = "";
 		public static void LoadLevel(string name) => Host.QueueLoad(name, false);
 		public static void LoadLevelAdditive(string name) => Host.QueueLoad(name, true);
 		public static void OpenURL(string url) => Host.Print("OpenURL: " + url);
-		public static void Quit()
-		{
-			Host.Print("Application.Quit");
-			Host.QuitRequested = true;
-		}
-	}
-
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone => true;
 	}
 
 	public static class Resources
 	{
 		public static Object Load(string path) => Host.LoadPrefab(path);
-		public static Object Load(string path, Type type)
-		{
-			GameObject g = Host.LoadPrefab(path);
-			if (g == null || type == null || type.IsInstanceOfType(g))
-				return g;
-			return typeof(Component).IsAssignableFrom(type) ? g.GetComponent(type) : null;
-		}
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
+		public static void UnloadUnusedAssets() { }
 	}
 
 	/// <summary>Kept in the file PLAYERPREFS_FILE names (PlayerPrefs.txt by default): one "type TAB base64(key) TAB value" line per key; strings in base64, floats "R".</summary>
@@ -445,9 +413,7 @@ namespace UnityEngine
 					try
 					{
 						string key = Encoding.UTF8.GetString(Convert.FromBase64String(p[1]));
-						if (p[0] == "i")
-							data[key] = int.Parse(p[2], CultureInfo.InvariantCulture);
-						else if (p[0] == "f")
+						if (p[0] == "f")
 							data[key] = float.Parse(p[2], CultureInfo.InvariantCulture);
 						else if (p[0] == "s")
 							data[key] = Encoding.UTF8.GetString(Convert.FromBase64String(p[2]));
@@ -466,9 +432,7 @@ namespace UnityEngine
 			foreach (KeyValuePair<string, object> kv in Data)
 			{
 				string key = Convert.ToBase64String(Encoding.UTF8.GetBytes(kv.Key));
-				if (kv.Value is int)
-					sb.Append("i\t").Append(key).Append('\t').Append(((int)kv.Value).ToString(CultureInfo.InvariantCulture));
-				else if (kv.Value is float)
+				if (kv.Value is float)
 					sb.Append("f\t").Append(key).Append('\t').Append(((float)kv.Value).ToString("R", CultureInfo.InvariantCulture));
 				else
 					sb.Append("s\t").Append(key).Append('\t').Append(Convert.ToBase64String(Encoding.UTF8.GetBytes((string)kv.Value)));
@@ -496,23 +460,10 @@ namespace UnityEngine
 			return Data.TryGetValue(key, out v) && v is T ? (T)v : defaultValue;
 		}
 
-		public static void SetInt(string key, int value) => Set(key, value);
 		public static void SetFloat(string key, float value) => Set(key, value);
 		public static void SetString(string key, string value) => Set(key, value ?? "");
-		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
 		public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
 		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
-		public static bool HasKey(string key) => Data.ContainsKey(key);
-		public static void DeleteKey(string key)
-		{
-			Data.Remove(key);
-			Write();
-		}
-		public static void DeleteAll()
-		{
-			Data.Clear();
-			Write();
-		}
 		public static void Save() => Write();
 	}
 
@@ -520,12 +471,6 @@ namespace UnityEngine
 	{
 		static string Text(object message) => message == null ? "Null" : message.ToString();
 		public static void Log(object message) => Host.Print(Text(message));
-		public static void Log(object message, Object context) => Host.Print(Text(message));
-		public static void LogWarning(object message) => Host.Print("Warning: " + Text(message));
-		public static void LogWarning(object message, Object context) => LogWarning(message);
-		public static void LogError(object message) => Host.Print("Error: " + Text(message));
-		public static void LogError(object message, Object context) => LogError(message);
-		public static void LogException(Exception exception) => Host.Print("Exception: " + exception);
 	}
 
 	public static class Physics

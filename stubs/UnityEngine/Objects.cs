@@ -7,13 +7,8 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
-
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class HideInInspector : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class SerializeField : Attribute { }
 
 	public class Object
 	{
@@ -23,7 +18,6 @@ namespace UnityEngine
 		internal bool destroyed;
 
 		public virtual string name { get => objName; set => objName = value; }
-		public int GetInstanceID() => id;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 		public override int GetHashCode() => id;
 		public override bool Equals(object o) => o is Object ? this == (Object)o : o == null && destroyed;
@@ -53,8 +47,6 @@ namespace UnityEngine
 			if (!IsNull(obj))
 				Host.destroys.Add(new KeyValuePair<Object, double>(obj, Time.timeD + t));
 		}
-		public static void DestroyImmediate(Object obj) => Life.DestroyNow(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Life.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject g = target as GameObject ?? (target is Component ? ((Component)target).go : null);
@@ -87,7 +79,6 @@ namespace UnityEngine
 		internal List<Component> comps = new List<Component>();
 		internal bool act = true, prefab, keep;
 		Transform tr;
-		public int layer;
 		public string tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -109,7 +100,6 @@ namespace UnityEngine
 		public bool activeSelf => act;
 		public bool activeInHierarchy => act && !destroyed && (tr.parentT == null || tr.parentT.go.activeInHierarchy);
 		internal bool live => !prefab && !destroyed;
-		public bool CompareTag(string t) => tag == t;
 
 		public void SetActive(bool value)
 		{
@@ -151,20 +141,8 @@ namespace UnityEngine
 			return null;
 		}
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
-		public T[] GetComponents<T>() { List<T> r = new List<T>(); Collect(r, false, true, false); return r.ToArray(); }
-		public T GetComponentInChildren<T>() { T[] a = GetComponentsInChildren<T>(false); return a.Length > 0 ? a[0] : default(T); }
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { List<T> r = new List<T>(); Collect(r, true, true, includeInactive); return r.ToArray(); }
-		public T GetComponentInParent<T>()
-		{
-			for (Transform p = tr; p != null; p = p.parentT)
-			{
-				T c = p.go.GetComponent<T>();
-				if (c != null)
-					return c;
-			}
-			return default(T);
-		}
 		void Collect<T>(List<T> r, bool deep, bool top, bool inactive)
 		{
 			if (!top && !inactive && !act)
@@ -183,42 +161,20 @@ namespace UnityEngine
 		public Camera camera => GetComponent<Camera>();
 		public Collider collider => GetComponent<Collider>();
 		public Renderer renderer => GetComponent<Renderer>();
-		public AudioSource audio => GetComponent<AudioSource>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
-		public GUIText guiText => GetComponent<GUIText>();
 
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName)
 		{
 			if (!live || !activeInHierarchy)
 				return;
 			foreach (Component c in comps.ToArray())
 				if (c is MonoBehaviour && !c.destroyed)
 				{
-					MethodInfo m = Life.Find(c.GetType(), methodName, true);
+					MethodInfo m = Life.Find(c.GetType(), methodName);
 					if (m != null)
-						Life.Call((MonoBehaviour)c, m, value);
+						Life.Call((MonoBehaviour)c, m);
 				}
 		}
 
-		public static GameObject Find(string name)
-		{
-			string path = name.TrimStart('/');
-			int slash = path.IndexOf('/');
-			foreach (GameObject g in Host.LiveObjects())
-				if (slash < 0)
-				{
-					if (g.name == name && g.activeInHierarchy)
-						return g;
-				}
-				else if (g.tr.parentT == null && g.name == path.Substring(0, slash))
-				{
-					Transform t = g.tr.Find(path.Substring(slash + 1));
-					if (t != null && t.go.activeInHierarchy)
-						return t.go;
-				}
-			return null;
-		}
 		public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.LiveObjects().FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}
@@ -232,23 +188,15 @@ namespace UnityEngine
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
 		public string tag { get => go.tag; set => go.tag = value; }
-		public bool CompareTag(string t) => go.tag == t;
 		public Component GetComponent(Type t) => go.GetComponent(t);
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, null, options);
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
+		public void SendMessage(string methodName) => go.SendMessage(methodName);
 		public Rigidbody rigidbody => go.rigidbody;
 		public Camera camera => go.camera;
 		public Collider collider => go.collider;
 		public Renderer renderer => go.renderer;
-		public AudioSource audio => go.audio;
-		public ParticleSystem particleSystem => go.particleSystem;
-		public GUIText guiText => go.guiText;
 	}
 
 	public class Behaviour : Component
@@ -276,7 +224,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled => isOn && !destroyed;
 	}
 
 	public class YieldInstruction { }
@@ -285,8 +232,6 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) => this.seconds = seconds;
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
@@ -363,19 +308,16 @@ namespace UnityEngine
 	{
 		public MonoBehaviour owner;
 		public string name;
-		public double at, repeat = -1;
+		public double at;
 		public bool cancelled;
 	}
 
 	public class MonoBehaviour : Behaviour
 	{
-		public static void print(object message) => Debug.Log(message);
-
 		public Coroutine StartCoroutine(IEnumerator routine) => StartCo(routine, null);
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			MethodInfo m = Life.Find(GetType(), methodName, true);
+			MethodInfo m = Life.Find(GetType(), methodName);
 			if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
 			{
 				Host.Print("Coroutine '" + methodName + "' couldn't be started!");
@@ -384,7 +326,7 @@ namespace UnityEngine
 			IEnumerator e;
 			try
 			{
-				e = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 1 ? new object[] { Life.Conv(value, m.GetParameters()[0].ParameterType) } : null);
+				e = (IEnumerator)m.Invoke(this, null);
 			}
 			catch (TargetInvocationException ex)
 			{
@@ -410,7 +352,6 @@ namespace UnityEngine
 		}
 		public void StopCoroutine(string methodName) => Stop(co => co.name == methodName);
 		public void StopCoroutine(IEnumerator routine) => Stop(co => co.root == routine);
-		public void StopCoroutine(Coroutine routine) => Stop(co => co == routine);
 		public void StopAllCoroutines() => Stop(co => true);
 		void Stop(Predicate<Coroutine> which)
 		{
@@ -420,28 +361,18 @@ namespace UnityEngine
 		}
 
 		public void Invoke(string methodName, float time) { Host.invokes.Add(new Invocation { owner = this, name = methodName, at = Time.timeD + time }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.invokes.Add(new Invocation { owner = this, name = methodName, at = Time.timeD + time, repeat = Math.Max(repeatRate, 1e-4f) }); }
-		public void CancelInvoke() => CancelInvoke(null);
-		public void CancelInvoke(string methodName)
-		{
-			foreach (Invocation i in Host.invokes)
-				if (i.owner == (object)this && (methodName == null || i.name == methodName))
-					i.cancelled = true;
-		}
-		public bool IsInvoking() => IsInvoking(null);
-		public bool IsInvoking(string methodName) => Host.invokes.Exists(i => !i.cancelled && i.owner == (object)this && (methodName == null || i.name == methodName));
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Vector3 lp, ls = Vector3.one;
 		internal Quaternion lr = Quaternion.identity;
 		internal Transform parentT;
 		internal List<Transform> children = new List<Transform>();
 
-		public Transform parent { get => parentT; set => SetParent(value, true); }
-		public void SetParent(Transform p) => SetParent(p, true);
-		public void SetParent(Transform p, bool worldPositionStays)
+		/// <summary>Setting it keeps the world position, rotation and scale.</summary>
+		public Transform parent { get => parentT; set => SetParent(value); }
+		void SetParent(Transform p)
 		{
 			if (p == null)
 				p = null;
@@ -461,13 +392,10 @@ namespace UnityEngine
 			parentT = p;
 			if (p != null)
 				p.children.Add(this);
-			if (worldPositionStays)
-			{
-				rotation = wr;
-				position = wp;
-				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-				ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
-			}
+			rotation = wr;
+			position = wp;
+			Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+			ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
 			Life.HierarchyChanged(go, was);
 		}
 		static float Div(float a, float b) => b == 0f ? 0f : a / b;
@@ -489,8 +417,6 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
 		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-		public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
-		public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -504,91 +430,37 @@ namespace UnityEngine
 			return new Vector3(Div(d.x, ls.x), Div(d.y, ls.y), Div(d.z, ls.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
-		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(eulerAngles), relativeTo);
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Turn(Quaternion.Euler(x, y, z), relativeTo);
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) => Turn(Quaternion.AngleAxis(angle, axis), relativeTo);
-		void Turn(Quaternion q, Space s)
-		{
-			if (s == Space.Self)
-				lr = lr * q;
-			else
-				rotation = q * rotation;
-		}
-		public void Translate(Vector3 v, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? TransformDirection(v) : v;
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-		public void LookAt(Vector3 point) => LookAt(point, Vector3.up);
-		public void LookAt(Vector3 point, Vector3 worldUp)
-		{
-			Vector3 d = point - position;
-			if (d.sqrMagnitude > 1e-12f)
-				rotation = Quaternion.LookRotation(d, worldUp);
-		}
-
+		public void Rotate(float x, float y, float z) => lr = lr * Quaternion.Euler(x, y, z);
 		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
-		public Transform Find(string name)
-		{
-			int slash = name.IndexOf('/');
-			string first = slash < 0 ? name : name.Substring(0, slash);
-			foreach (Transform c in children)
-				if (c.go.name == first)
-				{
-					Transform r = slash < 0 ? c : c.Find(name.Substring(slash + 1));
-					if (r != null)
-						return r;
-				}
-			return null;
-		}
-		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 
 	/// <summary>Engine-side life cycle: messages, activation, destruction.</summary>
 	internal static class Life
 	{
-		static readonly Dictionary<(Type, string, bool), MethodInfo> cache = new Dictionary<(Type, string, bool), MethodInfo>();
+		static readonly Dictionary<(Type, string), MethodInfo> cache = new Dictionary<(Type, string), MethodInfo>();
 
-		/// <summary>The instance method of that name on the type or a base (public or not): without parameters, or (withArg) preferably one parameter.</summary>
-		internal static MethodInfo Find(Type type, string name, bool withArg)
+		/// <summary>The instance method of that name, without parameters, on the type or a base (public or not).</summary>
+		internal static MethodInfo Find(Type type, string name)
 		{
-			(Type, string, bool) key = (type, name, withArg);
+			(Type, string) key = (type, name);
 			MethodInfo found;
 			if (cache.TryGetValue(key, out found))
 				return found;
 			for (Type t = type; t != null && found == null && t != typeof(MonoBehaviour); t = t.BaseType)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					int n = m.GetParameters().Length;
-					if (m.Name != name || m.IsGenericMethodDefinition || n > (withArg ? 1 : 0))
-						continue;
-					if (found == null || n == 1)
+					if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == 0)
 						found = m;
-				}
 			cache[key] = found;
 			return found;
 		}
 
-		internal static object Conv(object arg, Type pt)
-		{
-			AnimationEvent ev = arg as AnimationEvent;
-			if (ev != null && pt != typeof(AnimationEvent))
-				arg = pt == typeof(string) ? ev.stringParameter : pt == typeof(float) ? ev.floatParameter : pt == typeof(int) ? (object)ev.intParameter : ev.objectReferenceParameter;
-			if (arg == null && pt.IsValueType)
-				arg = Activator.CreateInstance(pt);
-			return arg;
-		}
-
-		internal static void Call(MonoBehaviour mb, MethodInfo m, object arg)
+		internal static void Call(MonoBehaviour mb, MethodInfo m)
 		{
 			try
 			{
-				ParameterInfo[] ps = m.GetParameters();
-				object r = m.Invoke(mb, ps.Length == 1 ? new object[] { Conv(arg, ps[0].ParameterType) } : null);
+				object r = m.Invoke(mb, null);
 				if (r is IEnumerator)
 					mb.StartCo((IEnumerator)r, m.Name);
 			}
@@ -606,9 +478,9 @@ namespace UnityEngine
 		{
 			if (!(c is MonoBehaviour))
 				return;
-			MethodInfo m = Find(c.GetType(), name, false);
+			MethodInfo m = Find(c.GetType(), name);
 			if (m != null)
-				Call((MonoBehaviour)c, m, null);
+				Call((MonoBehaviour)c, m);
 		}
 
 		/// <summary>Awake (first time) then OnEnable, for a component that is (now) active in hierarchy.</summary>
@@ -691,10 +563,7 @@ namespace UnityEngine
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)
-			{
 				mb.StopAllCoroutines();
-				mb.CancelInvoke();
-			}
 		}
 
 		internal static void DestroyNow(Object o)
@@ -796,7 +665,6 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(s.name);
 			g.tag = s.tag;
-			g.layer = s.layer;
 			g.act = s.act;
 			map[s] = g;
 			map[s.transform] = g.transform;
