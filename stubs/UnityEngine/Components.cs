@@ -25,15 +25,14 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public bool isKinematic, useGravity = true;
+		public bool isKinematic;
 		public Vector3 velocity;
 
 		/// <summary>Moves under gravity over h seconds; exact for a constant pull, so a thrown body follows its parabola.</summary>
 		internal void Integrate(float h)
 		{
-			Vector3 g = useGravity ? Physics.gravity : Vector3.zero;
-			transform.position += velocity * h + g * (0.5f * h * h);
-			velocity += g * h;
+			transform.position += velocity * h + Physics.gravity * (0.5f * h * h);
+			velocity += Physics.gravity * h;
 		}
 	}
 

@@ -175,8 +175,7 @@ namespace UnityEngine
 				}
 		}
 
-		public static GameObject FindWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.LiveObjects().FindAll(g => g.tag == tag && g.activeInHierarchy).ToArray();
+		public static GameObject FindWithTag(string tag) => Host.LiveObjects().Find(g => g.tag == tag && g.activeInHierarchy);
 	}
 
 	public class Component : Object
