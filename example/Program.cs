@@ -6,8 +6,8 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the Unity player's part: starts at "1. Logo" on a 1280x720 screen and runs frames at real
-/// time, while the commands of standard input are carried out one at a time. It ends at quit or at
-/// the end of input.
+/// time, while the commands of standard input are carried out one at a time. It ends at quit, at the
+/// end of input, or when the game calls Application.Quit.
 /// </summary>
 static class Program
 {
@@ -40,6 +40,8 @@ static class Program
 		while(true)
 		{
 			string line;
+			if(Host.quitting)
+				break;
 			if(lines.TryTake(out line))
 			{
 				if(Commands.Run(line, Pass) == false)
@@ -63,7 +65,7 @@ static class Program
 		{
 			passed += Frame();
 		}
-		while(passed < seconds - FrameTime * 0.5);
+		while(passed < seconds - FrameTime * 0.5 && Host.quitting == false);
 	}
 
 	/// <summary>

@@ -311,6 +311,8 @@ public static class Scenes
 
 		inPlay.root_ExitPopUp = Off(ui, "ExitPopUp");
 		Sprite(inPlay.root_ExitPopUp, "Text", 0f, 80f, "txt_exit");
+		Button(inPlay.root_ExitPopUp, "Yes", -120f, -40f, inPlay, "ButtonDelegate_ExitYes");
+		Button(inPlay.root_ExitPopUp, "No", 120f, -40f, inPlay, "ButtonDelegate_ExitNo");
 	}
 
 	/// <summary>

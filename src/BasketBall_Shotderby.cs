@@ -119,7 +119,11 @@ public class BasketBall_Shotderby : MonoBehaviour
 			player.transform.position = shootPos;
 			GameLogic_Shotderby.instance.GoalSuccess( player, goalType, isFever, isSpecial );
 			player.transform.position = playerPos;
-			if( player.isMe && isFever == false )
+			// a fever ball that comes down after the fever has ended must not leave its shooter
+			// waiting for it in the shoot state
+			bool waits = GameLogic_Shotderby.instance.isFeverMode == false && player.ball == this &&
+				player.currentState.stateType == PlayerState_ShotDerby.ShotDerby_Shoot;
+			if( player.isMe && (isFever == false || waits) )
 				player.ChangeToMove( GameLogic_Shotderby.instance.Get_RandomShootPositionIndex( player.curPosIndex ) );
 		}
 		else if( player.isMe )

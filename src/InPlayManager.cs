@@ -59,4 +59,15 @@ public class InPlayManager : MonoBehaviour
 	{
 		root_ExitPopUp.SetActive(true);
 	}
+
+	// Exit PopUp
+	public void ButtonDelegate_ExitYes()
+	{
+		Application.Quit();
+	}
+
+	public void ButtonDelegate_ExitNo()
+	{
+		root_ExitPopUp.SetActive(false);
+	}
 }

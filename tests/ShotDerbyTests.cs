@@ -143,9 +143,23 @@ public class ShotDerbyTests
 			Shoot(0f);
 		Assert.True(Logic.isFeverMode);
 		Assert.True(UI.root_Fever.activeSelf);
-		Host.Run(10f);
+
+		// a fever ball shot just before the fever ends comes down after it: it scores as a fever
+		// ball and its shooter runs on to another spot, where the next swipe makes a shot
+		while(float.Parse(UI.label_Time.text) > 0.6f)
+			Host.Run(1f / 60f);
+		Assert.Equal(PlayerState_ShotDerby.ShotDerby_Dribble, Logic.playerMe.currentState.stateType);
+		int spot = Logic.playerMe.curPosIndex;
+		score = int.Parse(UI.label_CurScore.text);
+		expected = Logic.Calcu_GoalScore(ShotderbyGoalType.GoalType_Clean, Logic.playerMe.ShootAreaIndex(), true, Logic.comboCount);
+		Assert.Equal(ShotderbyGoalType.GoalType_Clean, Shoot(0f));
 		Assert.False(Logic.isFeverMode);
 		Assert.False(UI.root_Fever.activeSelf);
+		Assert.Equal(score + expected, int.Parse(UI.label_CurScore.text));
+		Assert.NotEqual(spot, Logic.playerMe.curPosIndex);
+		score = int.Parse(UI.label_CurScore.text);
+		Assert.Equal(ShotderbyGoalType.GoalType_Clean, Shoot(0f));
+		Assert.True(int.Parse(UI.label_CurScore.text) > score);
 	}
 
 	[Fact]
@@ -156,9 +170,18 @@ public class ShotDerbyTests
 		float left = Logic.remainTime;
 		Host.Run(3f);
 		Assert.Equal(left, Logic.remainTime);
+		// Exit asks first: No closes the question and leaves the game paused, Yes quits
+		GameObject exitPopUp = TestGame.Find<InPlayManager>().root_ExitPopUp;
 		TestGame.Do("tap UI_ShotDerbyIngame.ButtonDelegate_PauseExit");
-		Assert.True(TestGame.Find<InPlayManager>().root_ExitPopUp.activeSelf);
-		TestGame.Do("tap UI_ShotDerbyIngame.ButtonDelegate_PauseResume", "wait 1");
+		Assert.True(exitPopUp.activeSelf);
+		TestGame.Do("tap InPlayManager.ButtonDelegate_ExitNo");
+		Assert.False(exitPopUp.activeSelf);
+		Assert.True(UI.root_Pause.activeSelf);
+		Assert.Equal(left, Logic.remainTime);
+		TestGame.Do("tap UI_ShotDerbyIngame.ButtonDelegate_PauseExit", "tap InPlayManager.ButtonDelegate_ExitYes");
+		Assert.True(Host.quitting);
+		Assert.Contains("Application.Quit", TestGame.Output());
+		TestGame.Do("tap InPlayManager.ButtonDelegate_ExitNo", "tap UI_ShotDerbyIngame.ButtonDelegate_PauseResume", "wait 1");
 		Assert.True(Logic.remainTime < left - 0.9f);
 
 		TestGame.Do("tap UI_ShotDerbyIngame.ButtonDelegate_Pause", "tap UI_ShotDerbyIngame.ButtonDelegate_PauseRestart", "wait 1");

@@ -26,6 +26,9 @@ namespace UnityEngine
 		static List<Action> actions = new List<Action>();
 		static double fixedAcc;
 
+		/// <summary>Set by Application.Quit: the host's run ends, a test's process goes on.</summary>
+		public static bool quitting;
+
 		public static void Print(string text)
 		{
 			lock (printLock)
@@ -56,6 +59,7 @@ namespace UnityEngine
 			lock (actions)
 				actions.Clear();
 			fixedAcc = 0;
+			quitting = false;
 			Time.Reset();
 			Input.Reset();
 			Screen.width = 1280;
@@ -377,6 +381,12 @@ namespace UnityEngine
 		public static void LoadLevel(string name) => Host.QueueLoad(name, false);
 		public static void LoadLevelAdditive(string name) => Host.QueueLoad(name, true);
 		public static void OpenURL(string url) => Host.Print("OpenURL: " + url);
+
+		public static void Quit()
+		{
+			Host.Print("Application.Quit");
+			Host.quitting = true;
+		}
 	}
 
 	public static class Resources
