@@ -28,9 +28,20 @@ public static class Scenes
 	/// </summary>
 	public static readonly List<ButtonLink> Links = new List<ButtonLink>();
 
+	/// <summary>
+	/// The full-screen widgets with a collider of the built scenes, by which a shown popup, panel or
+	/// cover keeps touches from what lies beneath it; the tap command reads them.
+	/// </summary>
+	public static readonly List<UIWidget> Backdrops = new List<UIWidget>();
+
+	// depths of the backdrops: a panel over the lobby, a popup or a screen over the game, the exit
+	// question over the pause menu, a cover over everything
+	const int PanelDepth = 1, PopupDepth = 2, ExitDepth = 3, CoverDepth = 4;
+
 	public static void RegisterAll()
 	{
 		Links.Clear();
+		Backdrops.Clear();
 		Host.RegisterScene("1. Logo", Build_Logo);
 		Host.RegisterScene("2. Game", Build_Game);
 		foreach(string court in GameLogic_Shotderby.sceneAraay)
@@ -103,11 +114,25 @@ public static class Scenes
 	}
 
 	/// <summary>
-	/// An inactive popup with its text sprite and one button.
+	/// Gives a popup, a panel or a cover a blank full-screen widget with a collider at that depth.
+	/// </summary>
+	static GameObject Backdrop(GameObject go, int depth)
+	{
+		UIWidget w = Add<UIWidget>(Obj(go, "Backdrop", 0f, 0f));
+		w.depth = depth;
+		w.width = Screen.width;
+		w.height = Screen.height;
+		Add<BoxCollider>(w.gameObject).size = new Vector3(Screen.width, Screen.height, 1f);
+		Backdrops.Add(w);
+		return go;
+	}
+
+	/// <summary>
+	/// An inactive popup with its backdrop, its text sprite and one button.
 	/// </summary>
 	static GameObject Popup(GameObject parent, string name, string text, Component target, string method)
 	{
-		GameObject go = Off(parent, name);
+		GameObject go = Backdrop(Off(parent, name), PopupDepth);
 		Sprite(go, "Text", 0f, 80f, text);
 		Button(go, "Check", 0f, -40f, target, method);
 		return go;
@@ -169,6 +194,7 @@ public static class Scenes
 	static void Build_Game()
 	{
 		Links.RemoveAll(l => l.button == null);
+		Backdrops.RemoveAll(w => w == null);
 
 		// the court: the rim with the board behind it (the court lies on +z), the net, the north
 		// end's goal marker, the fences and the 3-on-3 ball
@@ -224,7 +250,7 @@ public static class Scenes
 		account.button_Signin = Button(accountGo, "Signin", 140f, 320f, account, "ButtonDelegate_Signin").gameObject;
 		account.button_Leaderboard = Button(accountGo, "Leaderboard", 310f, 320f, account, "ButtonDelegate_Leaderboard").gameObject;
 		account.button_Achievement = Button(accountGo, "Achievement", 480f, 320f, account, "ButtonDelegate_Achievement").gameObject;
-		account.black_BeforeLogin = Sprite(accountGo, "BlackBeforeLogin", 0f, 0f, "black").gameObject;
+		account.black_BeforeLogin = Backdrop(Sprite(accountGo, "BlackBeforeLogin", 0f, 0f, "black").gameObject, CoverDepth);
 
 		// lobby with its popups
 		GameObject lobbyGo = Obj(ui, "Lobby", 0f, 0f);
@@ -236,7 +262,7 @@ public static class Scenes
 		Button(lobbyGo, "Tutorial", -300f, -200f, lobby, "ButtonDelegate_Tutorial");
 		lobby.button_Sound = Button(lobbyGo, "Sound", 300f, -200f, lobby, "ButtonDelegate_Sound");
 		lobby.button_Language = Button(lobbyGo, "Language", 480f, -200f, null, null);
-		lobby.root_PopupSelectPlay = Off(lobbyGo, "PopupSelectPlay");
+		lobby.root_PopupSelectPlay = Backdrop(Off(lobbyGo, "PopupSelectPlay"), PopupDepth);
 		Button(lobby.root_PopupSelectPlay, "Single", -200f, 40f, lobby, "ButtonDelegate_SinglePlay");
 		Button(lobby.root_PopupSelectPlay, "Career", 200f, 40f, lobby, "ButtonDelegate_CareerPlay");
 		Button(lobby.root_PopupSelectPlay, "Close", 0f, -80f, lobby, "ButtonDelegate_Close");
@@ -284,7 +310,7 @@ public static class Scenes
 		derby.button_Connect = Button(derby.root_AutoScale, "Connect", 0f, -20f, derby, "ButtonDelegate_Connect");
 		Button(derby.root_AutoScale, "Tutorial", 300f, -20f, derby, "ButtonDelegate_Tutorial");
 		Button(derby.root_AutoScale, "Back", -540f, 240f, derby, "ButtonDelegate_Back");
-		derby.black = Sprite(derbyGo, "Black", 0f, 0f, "black").gameObject;
+		derby.black = Backdrop(Sprite(derbyGo, "Black", 0f, 0f, "black").gameObject, CoverDepth);
 		derby.root_Lobby = lobbyGo;
 		derby.root_Court = lobbyCourt;
 		lobby.root_ShotDerby = derbyGo;
@@ -309,7 +335,7 @@ public static class Scenes
 
 		inPlay.root_InGameUI = Build_InGame(ui, uiCam);
 
-		inPlay.root_ExitPopUp = Off(ui, "ExitPopUp");
+		inPlay.root_ExitPopUp = Backdrop(Off(ui, "ExitPopUp"), ExitDepth);
 		Sprite(inPlay.root_ExitPopUp, "Text", 0f, 80f, "txt_exit");
 		Button(inPlay.root_ExitPopUp, "Yes", -120f, -40f, inPlay, "ButtonDelegate_ExitYes");
 		Button(inPlay.root_ExitPopUp, "No", 120f, -40f, inPlay, "ButtonDelegate_ExitNo");
@@ -351,7 +377,7 @@ public static class Scenes
 	/// </summary>
 	static GameObject Build_Mission(GameObject ui, UI_Account account)
 	{
-		GameObject go = Off(ui, "Mission");
+		GameObject go = Backdrop(Off(ui, "Mission"), PanelDepth);
 		UI_Mission mission = Add<UI_Mission>(go);
 		mission.ui_Account = account;
 		mission.button_Tab = Button(go, "Tab", 0f, 240f, mission, "ButtonDelegate_Tab");
@@ -402,7 +428,7 @@ public static class Scenes
 	/// </summary>
 	static GameObject Build_MoreCoin(GameObject ui, UI_Account account)
 	{
-		GameObject go = Off(ui, "MoreCoin");
+		GameObject go = Backdrop(Off(ui, "MoreCoin"), PanelDepth);
 		UI_MoreCoin more = Add<UI_MoreCoin>(go);
 		more.ui_Account = account;
 		Button(go, "Back", -540f, 240f, more, "ButtonDelegate_Back");
@@ -487,20 +513,20 @@ public static class Scenes
 		u.tween_Hand.duration = 1f;
 		u.tween_Hand.enabled = false;
 		u.tween_Hand.AddOnFinished(u.FinishTween_Hand);
-		u.root_TutorialPopup = Off(go, "TutorialPopup");
+		u.root_TutorialPopup = Backdrop(Off(go, "TutorialPopup"), PopupDepth);
 		u.sprite_TutorialText = Sprite(u.root_TutorialPopup, "Text", 0f, 80f, "txt_tryitagain");
 		Button(u.root_TutorialPopup, "Check", 0f, -40f, u, "ButtonDelegate_TutorialPopUp");
 
 		u.root_NetworkError = Popup(go, "NetworkError", "txt_network_error", u, "ButtonDelegate_NetworkErrorCheck");
 
-		u.root_Pause = Off(go, "PauseMenu");
+		u.root_Pause = Backdrop(Off(go, "PauseMenu"), PopupDepth);
 		Button(u.root_Pause, "Resume", 0f, 200f, u, "ButtonDelegate_PauseResume");
 		Button(u.root_Pause, "Restart", 0f, 120f, u, "ButtonDelegate_PauseRestart");
 		Button(u.root_Pause, "Lobby", 0f, 40f, u, "ButtonDelegate_PauseLobby");
 		Button(u.root_Pause, "Exit", 0f, -40f, u, "ButtonDelegate_PauseExit");
 
 		// results
-		u.root_Result = Off(go, "Result");
+		u.root_Result = Backdrop(Off(go, "Result"), PopupDepth);
 		u.root_SingleResult = Off(u.root_Result, "SingleResult");
 		u.sprite_BestScore = Sprite(u.root_SingleResult, "BestScore", 0f, 230f, "txt_new_record", false);
 		u.label_YourScore = Label(u.root_SingleResult, "YourScore", 0f, 160f, "0");
@@ -537,7 +563,7 @@ public static class Scenes
 		u.button_Point = u.button_ItemPoint.gameObject;
 		Button(u.root_SingleItem, "Buy", -150f, -40f, u, "ButtonDelegate_ItemBuy");
 		Button(u.root_SingleItem, "ItemStart", 150f, -40f, u, "ButtonDelegate_ItemStart");
-		u.root_CoinWill = Off(u.root_SingleItem, "CoinWill");
+		u.root_CoinWill = Backdrop(Off(u.root_SingleItem, "CoinWill"), PopupDepth);
 		Sprite(u.root_CoinWill, "Text", 0f, 80f, "txt_buy_item");
 		Button(u.root_CoinWill, "PopupBuy", -120f, -40f, u, "ButtonDelegate_ItemPopupBuy");
 		Button(u.root_CoinWill, "PopupBack", 120f, -40f, u, "ButtonDelegate_ItemPopupBack");

@@ -48,15 +48,19 @@ public class ShotDerbyTests
 		Assert.True(UI.tween_Hand.gameObject.activeInHierarchy);
 		Assert.False(UI.root_SingleItem.activeSelf);
 
+		// each of the tutorial's popups is closed before the next swipe
 		Shoot(-0.3f);
 		Assert.Equal("txt_tryitagain", UI.sprite_TutorialText.spriteName);
+		TestGame.Do("tap UI_ShotDerbyIngame.ButtonDelegate_TutorialPopUp");
 		Shoot(0f);
 		Assert.Equal("txt_popup_Congratulations", UI.sprite_TutorialText.spriteName);
 		Host.Run(2f);
 		Assert.Equal(Logic.shootPosArray[16], Logic.playerMe.transform.position);
+		TestGame.Do("tap UI_ShotDerbyIngame.ButtonDelegate_TutorialPopUp");
 		Shoot(-0.05f);
 		Assert.Equal("txt_needtosuccess", UI.sprite_TutorialText.spriteName);
 		Assert.False(Account_Manager.instance.gameData.tutorialComplete);
+		TestGame.Do("tap UI_ShotDerbyIngame.ButtonDelegate_TutorialPopUp");
 		Shoot(0.15f);
 		Assert.Equal("txt_ready_to_challenge", UI.sprite_TutorialText.spriteName);
 		Assert.True(Account_Manager.instance.gameData.tutorialComplete);
@@ -191,6 +195,25 @@ public class ShotDerbyTests
 		TestGame.Do("tap UI_ShotDerbyIngame.ButtonDelegate_ItemStart", "tap UI_ShotDerbyIngame.ButtonDelegate_Pause", "tap UI_ShotDerbyIngame.ButtonDelegate_PauseLobby", "wait 1");
 		Assert.True(TestGame.Find<UI_Lobby>().gameObject.activeInHierarchy);
 		Assert.Null(GameLogic_Shotderby.instance);
+	}
+
+	[Fact]
+	public void AShownCoverOrPopupKeepsTapsAndSwipesFromWhatLiesBeneathIt()
+	{
+		TestGame.Start("Ann", seconds: 0.6f);
+		TestGame.Do("tap UI_Lobby.ButtonDelegate_ShotDerby");
+		Assert.Contains("the button is covered by UI Root/Account/BlackBeforeLogin", TestGame.Output());
+		Assert.Null(TestGame.Find<UI_ShotDerby>());
+
+		Enter(true);
+		TestGame.Do("tap UI_ShotDerbyIngame.ButtonDelegate_Pause", "swipe 640 40 640 396 0.2", "tap UI_ShotDerbyIngame.ButtonDelegate_Pause",
+			"tap UI_ShotDerbyIngame.ButtonDelegate_PauseExit", "tap UI_ShotDerbyIngame.ButtonDelegate_PauseResume");
+		string output = TestGame.Output();
+		Assert.Contains("ButtonDelegate_Pause: the button is covered by UI Root/ShotDerbyIngame/PauseMenu", output);
+		Assert.Contains("ButtonDelegate_PauseResume: the button is covered by UI Root/ExitPopUp", output);
+		TestGame.Do("tap InPlayManager.ButtonDelegate_ExitNo", "tap UI_ShotDerbyIngame.ButtonDelegate_PauseResume", "wait 3");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.DoesNotContain("sound: Shooting", TestGame.Output());
 	}
 
 	[Fact]

@@ -11,10 +11,11 @@ public static class TestGame
 	static StringWriter output;
 
 	/// <summary>
-	/// Starts the program at "1. Logo" and lets it reach the lobby. keepPrefs keeps the previous
-	/// run's PlayerPrefs file, as a second run of the program would.
+	/// Starts the program at "1. Logo" and lets it run that many seconds, by default till the lobby
+	/// has signed in. keepPrefs keeps the previous run's PlayerPrefs file, as a second run of the
+	/// program would.
 	/// </summary>
-	public static void Start(string player = null, bool keepPrefs = false)
+	public static void Start(string player = null, bool keepPrefs = false, float seconds = 1.5f)
 	{
 		string prefs = Path.Combine(Path.GetTempPath(), "game_tests_prefs_" + Environment.ProcessId + ".txt");
 		if(keepPrefs == false && File.Exists(prefs))
@@ -26,7 +27,7 @@ public static class TestGame
 		Host.Output = output;
 		Scenes.RegisterAll();
 		Host.LoadScene("1. Logo");
-		Host.Run(1.5f);
+		Host.Run(seconds);
 	}
 
 	public static void Do(params string[] lines)

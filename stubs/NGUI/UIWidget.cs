@@ -7,6 +7,8 @@ public class UIWidget : MonoBehaviour
 	public Color color = Color.white;
 	public int width = 100;
 	public int height = 100;
+	// Of two widgets, the one of greater depth lies in front.
+	public int depth;
 
 	public Vector2 localSize
 	{
