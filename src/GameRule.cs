@@ -15,9 +15,24 @@ public class GameRule : MonoBehaviour
 	int lastCheckStep = -1;
 	bool isTimeOver = false;
 
+	Team possessionTeam = null;
+	int lastPossessionStep = -1;
+	bool isFrontCourt = false;
+	Team violationTeam = null;
+
 	void FixedUpdate()
 	{
 		++fixedStep;
+
+		// The turnover of a half-court violation is carried out at the next physics step, so that
+		// Team's step never loses its ball owner halfway.
+		if(violationTeam != null)
+		{
+			Team team = violationTeam;
+			violationTeam = null;
+			if(team.ballOwner != null)
+				TurnOver(team);
+		}
 	}
 
 	/// <summary>
@@ -43,20 +58,37 @@ public class GameRule : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A ball owner farther from the enemy goal than the half-court line loses the ball to the
-	/// other team's player nearest the ball. The owner's distance is taken along the court, from
-	/// the enemy goal towards our goal, so its height and its side do not count.
+	/// The back-court rule: a team whose ball owner has crossed the half-court line towards the
+	/// enemy goal in this possession, and is then behind that line again, loses the ball. A new
+	/// possession (another team, or a physics step without attack in between) starts over. The
+	/// owner's distance is taken along the court, from the enemy goal towards our goal, so its
+	/// height and its side do not count.
 	/// </summary>
 	public void GameRule_HalfCourtViolation(Team team)
 	{
 		if(team.ballOwner == null)
 			return;
 
+		if(team != possessionTeam || lastPossessionStep < fixedStep - 1)
+		{
+			possessionTeam = team;
+			isFrontCourt = false;
+		}
+		lastPossessionStep = fixedStep;
+
 		Vector3 court = team.ourGoal.position - team.enemyGoal.position;
 		float ownerDis = Vector3.Dot(team.ballOwner.transform.position - team.enemyGoal.position, court.normalized);
-		if(ownerDis <= court.magnitude * 0.5f)
-			return;
+		if(ownerDis < court.magnitude * 0.5f)
+			isFrontCourt = true;
+		else if(isFrontCourt && ownerDis > court.magnitude * 0.5f)
+			violationTeam = team;
+	}
 
+	/// <summary>
+	/// The team loses the ball to the other team's player nearest the ball.
+	/// </summary>
+	void TurnOver(Team team)
+	{
 		team.LostBall();
 
 		PlayerInfo nearest = null;

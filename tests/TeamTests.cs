@@ -283,15 +283,38 @@ public class TeamTests
 	}
 
 	[Fact]
-	public void BallOwnerBehindTheHalfCourtLineLosesTheBallToTheNearestDefender()
+	public void APossessionWonInItsOwnHalfIsKeptAndItsShotClockRunsOutOnce()
+	{
+		InPlayManager m = Game();
+		Team s = m.south;
+		// a rebound under south's own rim, with the match ball by the south guard
+		At(s.guard, 1f, 3f); At(s.center, 0f, 2f);
+		m.ball.transform.position = new Vector3(1f, 0.12f, 3f);
+		s.HaveBall(s.center);
+		Host.Run(11.9f);
+		Assert.Same(s.center, s.ballOwner);
+		States(s, "QUATERSTART");
+		Host.Run(0.2f);
+		States(s, "BACKCOURT");
+		s.Quater_Start(TeamID.SOUTH_TEAM);
+		Host.Run(3f);
+		States(s, "QUATERSTART");
+		Assert.Same(s.center, m.ballOwner);
+		Assert.DoesNotContain("Exception", TestGame.Output());
+	}
+
+	[Fact]
+	public void AnOwnerBackBehindTheHalfCourtLineLosesTheBallToTheNearestDefender()
 	{
 		InPlayManager m = Game();
 		Team s = m.south, n = m.north;
 		At(n.center, 3f, 12f);
 		m.ball.transform.position = new Vector3(3f, 0.12f, 11f);
-		// on the side line, a metre into the front court
-		At(s.guard, 7f, 15f);
+		At(s.guard, 7f, 10f);
 		s.HaveBall(s.guard);
+		Host.Run(0.1f);
+		// on the side line, a metre into the front court, then back
+		At(s.guard, 7f, 15f);
 		Host.Run(0.1f);
 		Assert.True(s.guard.havingBall);
 
@@ -302,6 +325,7 @@ public class TeamTests
 		Assert.True(n.center.havingBall);
 		Assert.Same(n.center, n.ballOwner);
 		Assert.Same(n.center, m.ballOwner);
+		Assert.DoesNotContain("Exception", TestGame.Output());
 	}
 
 	[Fact]
