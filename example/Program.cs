@@ -40,7 +40,7 @@ static class Program
 		while(true)
 		{
 			string line;
-			if(Host.quitting)
+			if(Host.Quitting)
 				break;
 			if(lines.TryTake(out line))
 			{
@@ -65,7 +65,7 @@ static class Program
 		{
 			passed += Frame();
 		}
-		while(passed < seconds - FrameTime * 0.5 && Host.quitting == false);
+		while(passed < seconds - FrameTime * 0.5 && Host.Quitting == false);
 	}
 
 	/// <summary>

@@ -120,8 +120,6 @@ public static class Scenes
 	{
 		UIWidget w = Add<UIWidget>(Obj(go, "Backdrop", 0f, 0f));
 		w.depth = depth;
-		w.width = Screen.width;
-		w.height = Screen.height;
 		Add<BoxCollider>(w.gameObject).size = new Vector3(Screen.width, Screen.height, 1f);
 		Backdrops.Add(w);
 		return go;

@@ -183,7 +183,7 @@ public class ShotDerbyTests
 		Assert.True(UI.root_Pause.activeSelf);
 		Assert.Equal(left, Logic.remainTime);
 		TestGame.Do("tap UI_ShotDerbyIngame.ButtonDelegate_PauseExit", "tap InPlayManager.ButtonDelegate_ExitYes");
-		Assert.True(Host.quitting);
+		Assert.True(Host.Quitting);
 		Assert.Contains("Application.Quit", TestGame.Output());
 		TestGame.Do("tap InPlayManager.ButtonDelegate_ExitNo", "tap UI_ShotDerbyIngame.ButtonDelegate_PauseResume", "wait 1");
 		Assert.True(Logic.remainTime < left - 0.9f);

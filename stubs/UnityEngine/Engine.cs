@@ -27,7 +27,7 @@ namespace UnityEngine
 		static double fixedAcc;
 
 		/// <summary>Set by Application.Quit: the host's run ends, a test's process goes on.</summary>
-		public static bool quitting;
+		public static bool Quitting;
 
 		public static void Print(string text)
 		{
@@ -59,7 +59,7 @@ namespace UnityEngine
 			lock (actions)
 				actions.Clear();
 			fixedAcc = 0;
-			quitting = false;
+			Quitting = false;
 			Time.Reset();
 			Input.Reset();
 			Screen.width = 1280;
@@ -385,7 +385,7 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			Host.Print("Application.Quit");
-			Host.quitting = true;
+			Host.Quitting = true;
 		}
 	}
 
