@@ -484,6 +484,8 @@ public class Team : MonoBehaviour
 				//player checker
 				if(dis < closestDistanceFromBall)
 				{
+					closestDistanceFromBalls = closestDistanceFromBall;
+					closestToTheBall2 = closestToTheBall;
 					closestDistanceFromBall = dis;
 					closestToTheBall = player[i];
 				}

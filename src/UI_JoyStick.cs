@@ -56,7 +56,8 @@ public class UI_JoyStick : MonoBehaviour {
 	public void Pad_OnPress(){
 		// Stopped before starting so a second press never leaves two copies running; string-based
 		// Start/Stop is needed because StopCoroutine by name only matches coroutines started by
-		// name.
+		// name. A spring-back still running from the last release is stopped too.
+		StopCoroutine("Co_ReturnCenter");
 		StopCoroutine("Co_CheckMove");
 		StartCoroutine("Co_CheckMove");
 		this.pressedTouch = UICamera.currentTouch;

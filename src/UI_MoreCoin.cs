@@ -33,7 +33,7 @@ public class UI_MoreCoin : MonoBehaviour {
 		list_GetCoinInfo.Clear();
 	}
 
-	void OnDisalbe() {
+	void OnDisable() {
 		Debug.Log("sdf");
 		ui_Account.Update_CoinLabel();
 		StopAllCoroutines();

@@ -50,8 +50,7 @@ public class UI_ShotDerby : MonoBehaviour
 		}
 
 		// 멀티모드 버튼 활성/비활성
-		if( Account_Manager.instance.loginedAccountType != AccountType.AccountType_GPGS )
-			button_Connect.isEnabled = false;
+		button_Connect.isEnabled = Account_Manager.instance.loginedAccountType == AccountType.AccountType_GPGS;
 	}
 	
 	/// <summary>

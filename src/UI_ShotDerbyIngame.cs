@@ -653,6 +653,8 @@ public class UI_ShotDerbyIngame : MonoBehaviour
 		// 두 값이 같으면 중앙에 공이 딱 멈춰준다.
 		if( fscore1 == fscore2 )
 		{
+			if( coBallMove != null )
+				StopCoroutine(coBallMove);
 			Set_BallGage(0.5f);
 			return;
 		}

@@ -52,6 +52,10 @@ public class TeamTests
 		Assert.Same(s.forward, s.inBestPositionToAttack);
 		Assert.Same(s.guard, s.mostOpenPlayer);
 		Assert.Equal(5f, s.center.speed, 2);
+		At(s.guard, 3f, 18f);
+		Step();
+		Assert.Same(s.center, s.closestToTheBall);
+		Assert.Same(s.guard, s.closestToTheBall2);
 
 		n.HaveBall(n.center);
 		Host.Run(0.05f);
