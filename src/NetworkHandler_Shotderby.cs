@@ -124,12 +124,12 @@ public class NetworkHandler_Shotderby : RealTimeMultiplayerListener
 		}
 		
 		//WaitingRoom Packet
-		if( (NetworkPacektType)packetBase.packetType == NetworkPacektType.NetworkPacket_StartButton )
+		if( packetBase.packetType == NetworkPacektType.NetworkPacket_StartButton )
 		{
 			if( UI_WaitingRoom.instance != null )
 				UI_WaitingRoom.instance.ReceivePacket_StartButton();
 		}
-		else if( (NetworkPacektType)packetBase.packetType == NetworkPacektType.NetworkPacket_MatchInfo )
+		else if( packetBase.packetType == NetworkPacektType.NetworkPacket_MatchInfo )
 		{
 			if( UI_WaitingRoom.instance != null )
 			{
@@ -138,13 +138,13 @@ public class NetworkHandler_Shotderby : RealTimeMultiplayerListener
 			}
 		}
 		//InPlay Packet
-		else if( (NetworkPacektType)packetBase.packetType == NetworkPacektType.NetworkPacket_SyncGameStart )
+		else if( packetBase.packetType == NetworkPacektType.NetworkPacket_SyncGameStart )
 		{
 		}
-		else if( (NetworkPacektType)packetBase.packetType == NetworkPacektType.NetworkPacket_GameStart )
+		else if( packetBase.packetType == NetworkPacektType.NetworkPacket_GameStart )
 		{
 		}
-		else if( (NetworkPacektType)packetBase.packetType == NetworkPacektType.NetworkPacket_Shoot )
+		else if( packetBase.packetType == NetworkPacektType.NetworkPacket_Shoot )
 		{
 			var packetShoot = ByteArrayToObject( packetBase.data ) as NetworkPacekt_Shoot;
 			if( null == packetShoot ) 
@@ -156,7 +156,7 @@ public class NetworkHandler_Shotderby : RealTimeMultiplayerListener
 			var shootPos = new Vector3( packetShoot.posX, packetShoot.posY, packetShoot.posZ );
 			GameLogic_Shotderby.instance.ReceivePacket_Shoot( goalPos, shootPos, packetShoot.isFever, packetShoot.comboCount, packetShoot.isSpecial );
 		}
-		else if( (NetworkPacektType)packetBase.packetType == NetworkPacektType.NetworkPacket_Move )
+		else if( packetBase.packetType == NetworkPacektType.NetworkPacket_Move )
 		{
 			var packetMove = ByteArrayToObject( packetBase.data ) as NetworkPacekt_Move;
 			if( null == packetMove ) 
@@ -166,7 +166,7 @@ public class NetworkHandler_Shotderby : RealTimeMultiplayerListener
 			}
 			GameLogic_Shotderby.instance.ReceivePacket_Move( packetMove.moveIndex );
 		}
-		else if( (NetworkPacektType)packetBase.packetType == NetworkPacektType.NetworkPacekt_ChangeState )
+		else if( packetBase.packetType == NetworkPacektType.NetworkPacekt_ChangeState )
 		{
 			var packetState = ByteArrayToObject( packetBase.data ) as NetworkPacekt_ChangeState;
 			if( null == packetState ) 
@@ -176,7 +176,7 @@ public class NetworkHandler_Shotderby : RealTimeMultiplayerListener
 			}
 			GameLogic_Shotderby.instance.ReceivePAcket_ChangeState( packetState.wantedState );	
 		}
-		else if( (NetworkPacektType)packetBase.packetType == NetworkPacektType.NetworkPacekt_SimpleAction )
+		else if( packetBase.packetType == NetworkPacektType.NetworkPacekt_SimpleAction )
 		{
 			var packetSimpleAction = ByteArrayToObject( packetBase.data ) as NetworkPacekt_SimpleAction;
 			if( null == packetSimpleAction ) 

@@ -42,7 +42,7 @@ public class PlayerBase_ShotDerby : MonoBehaviour
 		state.player = player;
 		state.enabled = false;
 
-		return (T)state;
+		return state;
 	}
 	#endregion
 }

@@ -136,7 +136,7 @@ public class Player_ShotDerby : MonoBehaviour
 
     private void AddStateDic<T>(PlayerState_ShotDerby enumType) where T : PlayerBase_ShotDerby
     {
-        stateDic.Add(enumType, PlayerBase_ShotDerby.AddStateScript<T>(this) as PlayerBase_ShotDerby);
+        stateDic.Add(enumType, PlayerBase_ShotDerby.AddStateScript<T>(this));
     }
 
     void Start()

@@ -419,7 +419,7 @@ public class Team : MonoBehaviour
 			}
 
 			// Font size follows screen width; for example, 1200 px gives size 20.
-			debugText.fontSize = (int)(Screen.width / 60);
+			debugText.fontSize = Screen.width / 60;
 			
 			yield return new WaitForSeconds(0.3f);
 		}
