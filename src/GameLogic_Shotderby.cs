@@ -465,8 +465,7 @@ public class GameLogic_Shotderby : MonoBehaviour {
 				continue;
 			}
 			
-			Vector3 dir = Vector3.zero;
-			dir = ( playerMe.transform.position - playerEnemy.transform.position ).normalized;
+			Vector3 dir = ( playerMe.transform.position - playerEnemy.transform.position ).normalized;
 			float dot = Vector3.Dot( playerMe.transform.forward, dir );
 			if( dot >= 0.9f && isAlpha == false ) 		{ playerEnemy.ren.enabled = false; isAlpha = true; }
 			else if( dot < 0.9f && isAlpha == true )  	{ playerEnemy.ren.enabled = true; isAlpha = false; }
@@ -550,8 +549,7 @@ public class GameLogic_Shotderby : MonoBehaviour {
 				}
 			}
 			else {
-				float fValue = (float)curFeverScore;
-				UI_ShotDerbyIngame.instance.Set_FeverGage( fValue / 5000f );
+				UI_ShotDerbyIngame.instance.Set_FeverGage( curFeverScore / 5000f );
 			}
 		}
 	}
@@ -604,7 +602,7 @@ public class GameLogic_Shotderby : MonoBehaviour {
 			float fPlus = 0.2f;
 			float fPercent =0.9f + fPlus * comboCount;
 			
-			float fScore = (float)score;
+			float fScore = score;
 			fScore *= fPercent;
 			score = (int)fScore;
 		}

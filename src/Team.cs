@@ -119,8 +119,7 @@ public class Team : MonoBehaviour
 	void Awake()
 	{
 		// Links every player back to this team before any Start runs.
-		int num = player.Length;
-		for(int i=0; i<num; ++i)
+		for(int i=0; i<player.Length; ++i)
 		{
 			player[i].team = this;
 		}

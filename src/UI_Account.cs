@@ -69,8 +69,7 @@ public class UI_Account : MonoBehaviour
 		Account_GameData gameData = Account_Manager.instance.gameData;
 		// "n0" groups thousands with no decimals; for example, 12345 shows as 12,345 in an English
 		// culture.
-		string s = gameData.coin.ToString("n0");
-		label_Coin.text = s;
+		label_Coin.text = gameData.coin.ToString("n0");
 	}
 
 	/// <summary>

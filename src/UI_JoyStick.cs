@@ -86,13 +86,11 @@ public class UI_JoyStick : MonoBehaviour {
 		while(true){
 			if(pressedTouch != null){
 				Vector3 touchPos = new Vector3(pressedTouch.pos.x, pressedTouch.pos.y, 0);
-				float fwidth = (float)Screen.width;
-				float fhegith = (float)Screen.height;
 				// Viewport coordinates run 0..1, so scaling by screen size puts the centre in the
 				// same pixel space as the touch position.
 				Vector3 center = uiCam.WorldToViewportPoint(centerPos.position);
-				center.x *= fwidth;
-				center.y *= fhegith;
+				center.x *= Screen.width;
+				center.y *= Screen.height;
 				center.z = 0;
 				
 				Vector3 dir = touchPos - center;
@@ -213,7 +211,6 @@ public class UI_JoyStick : MonoBehaviour {
 	IEnumerator Co_BossterColor(){
 		Color blue = new Color(71 / 255f, 211 / 255f, 253 / 255f);
 		Color red = new Color(255 / 255f, 86 / 255f, 25 / 255f);
-		Color colorDir = blue - red;
 		while(true){
 			yield return null;
 			// The figure turns red only when the gauge is fully empty.
