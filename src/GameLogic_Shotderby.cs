@@ -674,11 +674,11 @@ public class GameLogic_Shotderby : MonoBehaviour {
 
 	
 	public static int SceneLoad_Shoyderby(bool isMulti) {
-		int temp = Random.Range(0, GameLogic_Shotderby.sceneAraay.Length);
+		int sceneIndex = Random.Range(0, GameLogic_Shotderby.sceneAraay.Length);
 		if(isMulti) {
-			temp = 0;
+			sceneIndex = 0;
 		}
-		Application.LoadLevelAdditive(GameLogic_Shotderby.sceneAraay[temp]);
-		return temp;
+		Application.LoadLevelAdditive(GameLogic_Shotderby.sceneAraay[sceneIndex]);
+		return sceneIndex;
 	}
 }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class PlayerDribble_Shotderby : PlayerBase_ShotDerby
 {
-	float heightA, heightB;
+	float screenHeight, fullSwipeHeight;
 	bool isDown = false;
 	float swipeStartTime = 0;
 	Vector3 swipeStartPos = Vector3.zero;
@@ -13,8 +13,8 @@ public class PlayerDribble_Shotderby : PlayerBase_ShotDerby
 		stateType = PlayerState_ShotDerby.ShotDerby_Dribble;
 		
 		//swipe 관련
-		heightA = Screen.height;
-		heightB = heightA * 0.66f;
+		screenHeight = Screen.height;
+		fullSwipeHeight = screenHeight * 0.66f;
 	}
 	
 	public override void StateAction_Start()
@@ -113,16 +113,16 @@ public class PlayerDribble_Shotderby : PlayerBase_ShotDerby
 	{
 		swipeEndPos = Input.mousePosition;
 		
-		var ratio = Mathf.Clamp( (swipeEndPos.y - swipeStartPos.y) / heightB, 0f, 1f );
-		var ratio2 = UI_ShotDerbyIngame.instance.sprite_Gage.fillAmount;
+		var ratio = Mathf.Clamp( (swipeEndPos.y - swipeStartPos.y) / fullSwipeHeight, 0f, 1f );
+		var gageRate = UI_ShotDerbyIngame.instance.sprite_Gage.fillAmount;
 		
-		if( player.isMe && ratio >= ratio2 )
+		if( player.isMe && ratio >= gageRate )
 		{
 			UI_ShotDerbyIngame.instance.Set_ShootGage( ratio );
 		}
 		
 		if( Time.realtimeSinceStartup - swipeStartTime >= 0.5f || 
-		   Input.GetMouseButtonUp(0) || ratio < ratio2 )
+		   Input.GetMouseButtonUp(0) || ratio < gageRate )
 		{
 			if( swipeEndPos.y < swipeStartPos.y )
 			{
@@ -142,12 +142,12 @@ public class PlayerDribble_Shotderby : PlayerBase_ShotDerby
 		
 		//갈 수 있는 사정거리 매칭 ( 일정거리 + 스와이프의 강도 ) 
 		var destiRange = player.RotationToGoal().magnitude;
-		var ratio = Mathf.Clamp( swipeDir.z / heightB, 0f, 1f );
+		var ratio = Mathf.Clamp( swipeDir.z / fullSwipeHeight, 0f, 1f );
 
 		var cleanDis = Get_CleanDis();
 
-		var ratio2 = (ratio - cleanDis) * 3f;
-		destiRange += ratio2;
+		var addRange = (ratio - cleanDis) * 3f;
+		destiRange += addRange;
 
 		swipeDir.Normalize();
 		

@@ -109,15 +109,14 @@ public class PlayerShoot_ShotDerby : PlayerBase_ShotDerby
 		var destiPos = goalPos - ballPos;
 		destiPos.y = 0;
 		
-		var distance2 = goalPos.y;
-		var queLength = destiPos.magnitude;
-		var distance22 = Mathf.Clamp( queLength * 0.5f - 0.5f, 0.5f, 2.0f );
-		var queHeight = distance2 + distance22; // 골대를 넘는 높이의 포물선.
+		var goalHeight = goalPos.y;
+		var arcHeight = Mathf.Clamp( destiPos.magnitude * 0.5f - 0.5f, 0.5f, 2.0f );
+		var peakHeight = goalHeight + arcHeight; // 골대를 넘는 높이의 포물선.
 		var horizonLength = destiPos.magnitude; // 공과 골의 수평거리.
 
 		var gravity = -Physics.gravity.y;
-		var yLength1 = queHeight - distance2;
-		var yLength2 = queHeight - ballPos.y;
+		var yLength1 = peakHeight - goalHeight;
+		var yLength2 = peakHeight - ballPos.y;
 
 		var velocityY = Mathf.Sqrt( 2 * gravity * yLength2 ); //y축의 초기 속도량.
 		var time1 = velocityY / gravity;

@@ -15,14 +15,14 @@ public class UI_AutoScale : MonoBehaviour
 		// 0.5625/0.75 = 0.75. With onlyWidth, y stays at 1.
 		float origProp = 576f / 1024f;
 		float nowProp = (float)Screen.height / Screen.width;
-		float scaleRate2 = origProp / nowProp;
+		float scaleRate = origProp / nowProp;
 		if(!onlyWidth)
 		{
-			transform.localScale = new Vector3(scaleRate2, scaleRate2, scaleRate2);
+			transform.localScale = new Vector3(scaleRate, scaleRate, scaleRate);
 		}
 		else
 		{
-			transform.localScale = new Vector3(scaleRate2, 1, scaleRate2);	
+			transform.localScale = new Vector3(scaleRate, 1, scaleRate);	
 		}
 	}
 }

@@ -70,7 +70,7 @@ public class UI_ShotDerby : MonoBehaviour
 		
 		// The court scene is loaded first, and the next frame is waited so that objects tagged
 		// Root_Court exist before FindWithTag runs.
-		int ret = GameLogic_Shotderby.SceneLoad_Shoyderby(false);
+		int sceneIndex = GameLogic_Shotderby.SceneLoad_Shoyderby(false);
 		
 		yield return null;
 		
@@ -79,8 +79,8 @@ public class UI_ShotDerby : MonoBehaviour
 		GameLogic_Shotderby logic = root.AddComponent<GameLogic_Shotderby>();
 		logic.Init_SingleMode();
 
-		// Every return value except 5 hides the fences; when it is 5 they stay as they are.
-		if( ret != 5 )
+		// Every court scene but sceneAraay[5] hides the fences; at 5 they stay as they are.
+		if( sceneIndex != 5 )
 		{	
 			InPlayManager.Instnace.fence_North.SetActive(false);
 			InPlayManager.Instnace.fence_South.SetActive(false);
