@@ -115,13 +115,13 @@ public class PlayerShoot_ShotDerby : PlayerBase_ShotDerby
 		var horizonLength = destiPos.magnitude; // 공과 골의 수평거리.
 
 		var gravity = -Physics.gravity.y;
-		var yLength1 = peakHeight - goalHeight;
-		var yLength2 = peakHeight - ballPos.y;
+		var fallHeight = peakHeight - goalHeight;
+		var riseHeight = peakHeight - ballPos.y;
 
-		var velocityY = Mathf.Sqrt( 2 * gravity * yLength2 ); //y축의 초기 속도량.
-		var time1 = velocityY / gravity;
-		var time2 = Mathf.Sqrt( 2 * yLength1 / gravity );
-		var time = time1 + time2;
+		var velocityY = Mathf.Sqrt( 2 * gravity * riseHeight ); //y축의 초기 속도량.
+		var riseTime = velocityY / gravity;
+		var fallTime = Mathf.Sqrt( 2 * fallHeight / gravity );
+		var time = riseTime + fallTime;
 
 		var velocityXZ = destiPos.normalized * (horizonLength / time);
 		velocityXZ.y = velocityY;

@@ -452,7 +452,7 @@ public class Team : MonoBehaviour
 		float openD = -1000f;
 		float bestOffenD = 0f;
 		closestDistanceFromBall = 1000f;
-		float closestDistanceFromBalls = 1000f;
+		float closestDistanceFromBall2 = 1000f;
 		closestDistanceFromBallLanding = 1000f;
 		mostOpenPlayer = null;
 		inBestPositionToAttack = null;
@@ -483,14 +483,14 @@ public class Team : MonoBehaviour
 				//player checker
 				if(dis < closestDistanceFromBall)
 				{
-					closestDistanceFromBalls = closestDistanceFromBall;
+					closestDistanceFromBall2 = closestDistanceFromBall;
 					closestToTheBall2 = closestToTheBall;
 					closestDistanceFromBall = dis;
 					closestToTheBall = player[i];
 				}
-				else if(dis < closestDistanceFromBalls)
+				else if(dis < closestDistanceFromBall2)
 				{
-					closestDistanceFromBalls = dis;
+					closestDistanceFromBall2 = dis;
 					closestToTheBall2 = player[i];
 				}
 				

@@ -642,16 +642,16 @@ public class UI_ShotDerbyIngame : MonoBehaviour
 		// a little. For example, 1000 against 0 gives 6000 / 11000, about 0.55.
 		float initScore = 5000f;
 		
-		float fscore1 = myScore + initScore;
-		float fscore2 = enemyScore + initScore;
-		float totalScore = fscore1 + fscore2;
+		float fMyScore = myScore + initScore;
+		float fEnemyScore = enemyScore + initScore;
+		float totalScore = fMyScore + fEnemyScore;
 		
 		// 백분율 1%도 안되는 상황..
 		if( totalScore <= 0f )
 			return;
 		
 		// 두 값이 같으면 중앙에 공이 딱 멈춰준다.
-		if( fscore1 == fscore2 )
+		if( fMyScore == fEnemyScore )
 		{
 			if( coBallMove != null )
 				StopCoroutine(coBallMove);
@@ -663,13 +663,13 @@ public class UI_ShotDerbyIngame : MonoBehaviour
 		if( coBallMove != null )
 			StopCoroutine(coBallMove);
 		
-		coBallMove = Co_BallMove(fscore1, totalScore);
+		coBallMove = Co_BallMove(fMyScore, totalScore);
 		StartCoroutine(coBallMove);
 	}
 	
-	IEnumerator Co_BallMove(float fscore1, float totalScore)
+	IEnumerator Co_BallMove(float fMyScore, float totalScore)
 	{
-		float targetValue = fscore1 / totalScore;
+		float targetValue = fMyScore / totalScore;
 		float curValue = sprite_GageLeft.fillAmount;
 		
 		// 점수가 떨어져 뒤로 가거나 올라가서 앞으로 가거나
