@@ -456,7 +456,6 @@ public class Team : MonoBehaviour
 		closestDistanceFromBallLanding = 1000f;
 		mostOpenPlayer = null;
 		inBestPositionToAttack = null;
-		inBestPositionToAttack = null;
 		for(int i=0; i<amount; ++i)
 		{
 			if(player[i].offensiveDegree > offenD)
